@@ -1,4 +1,5 @@
 using UnityEngine;
+using DarkTonic.MasterAudio;
 
 public class BoardMovePieces : MonoBehaviour
 {
@@ -386,7 +387,7 @@ public class BoardMovePieces : MonoBehaviour
 		BInit.movingObject = GameObject.Find("piece_"+moveFrom);
 		
 		if (guiChess.boolSound)
-			BAnim.AndreaRegna();
+			BAnim.ZalvazoRegna();
 
 		BAnim.StartAnimationPiece(BInit.movingObject, "walk");
 		BInit.pivotMovingObject = BInit.movingObject.transform.FindChild("Position").transform;

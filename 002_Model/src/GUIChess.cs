@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Text.RegularExpressions;
+using DarkTonic.MasterAudio;
 
 public class GUIChess : MonoBehaviour
 {    
