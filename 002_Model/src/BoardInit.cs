@@ -142,8 +142,7 @@ public class BoardInit : MonoBehaviour
 		inputDevice = Input.touchSupported ? 0 : 1;
 		// White faces +z (towards rank 8), black the other way.
 		pieceRotation = Quaternion.identity;
-		pieceRotationRev = Quaternion.identity;
-		pieceRotationRev.eulerAngles = new Vector3(0, 180, 0);
+		pieceRotationRev = Quaternion.Euler(0, 180, 0);
 
 		BMove.enabled = false;
 	}//LateAwake
@@ -395,8 +394,14 @@ public class BoardInit : MonoBehaviour
 	#region AI, end, replay
 	public IEnumerator SendToAI()
 	{
-		while (waitForAnimationMove)
+		// The move is over once nothing has walked or waited for 0.7 s (BoardAnimations clears the lock
+		// again 0.6 s after a piece stops) and 3.1 s have passed since it began (a castling's rook, at 3 s).
+		float quiet = 0f;
+		while (quiet < 0.7f || Time.time - timeLastReplay < 3.1f)
+		{
 			yield return null;
+			quiet = waitForAnimationMove || animWalking ? 0f : quiet + Time.deltaTime;
+		}
 		if (gameOver)
 			yield break;
 		// The settings slider (1..6, saved as aiStrength) is the AI's strength.

@@ -13,7 +13,7 @@ public enum FacebookProfileImageSize { large, normal, small, square }
 public class FacebookUserInfo
 {
 	/// <summary>Where profile pictures are served (the host may point it to a local server).</summary>
-	public static string ProfileUrlBase = "https://graph.facebook.com/";
+	public static string ProfileUrlBase = "";	// the host points it at a server of its own
 
 	public string id = "";
 	public string name = "";
