@@ -97,7 +97,14 @@ public class C4_pippo_chess : MonoBehaviour
 		{
 			m.Make(board);
 			// The window starts just below the best score so that equal moves get exact scores.
-			int score = -Search(!white, depthByStrength[strength] - 1, -Mate - 1, 1 - bestScore, 1, strength >= 3);
+			int d = depthByStrength[strength] - 1;
+			int score;
+			if (NARROW && bestScore > -Mate - 1)
+			{
+				score = -Search(!white, d, -bestScore - 1, 1 - bestScore, 1, strength >= 3);
+				if (score > bestScore) score = -Search(!white, d, -Mate - 1, -bestScore, 1, strength >= 3);
+			}
+			else score = -Search(!white, d, -Mate - 1, 1 - bestScore, 1, strength >= 3);
 			m.TakeBack(board);
 			if (score > bestScore)
 			{
@@ -114,17 +121,25 @@ public class C4_pippo_chess : MonoBehaviour
 	#region Search
 
 	// Negamax alpha-beta on material; a mate scores Mate less the plies to it, a stalemate 0.
-	public static long nodes; public static bool NOHIST, DELTA = true;
+	public static long nodes; public static bool NOHIST, DELTA = true, PVS, NARROW;
 	private int Search(bool white, int depth, int alpha, int beta, int ply, bool quiesce)
 	{
 		nodes++;
 		if (depth <= 0) return quiesce ? Quiesce(white, alpha, beta) : Material(white);
 		List<Move> moves = board.LegalMoves(white);
 		if (moves.Count == 0) return (white ? board.WhiteKingInCheck() : board.BlackKingInCheck()) ? ply - Mate : 0;
+		bool first = true;
 		foreach (Move m in Ordered(moves))
 		{
 			m.Make(board);
-			int score = -Search(!white, depth - 1, -beta, -alpha, ply + 1, quiesce);
+			int score;
+			if (PVS && !first)
+			{
+				score = -Search(!white, depth - 1, -alpha - 1, -alpha, ply + 1, quiesce);
+				if (score > alpha && score < beta) score = -Search(!white, depth - 1, -beta, -alpha, ply + 1, quiesce);
+			}
+			else score = -Search(!white, depth - 1, -beta, -alpha, ply + 1, quiesce);
+			first = false;
 			m.TakeBack(board);
 			if (score >= beta)
 			{
