@@ -12,8 +12,8 @@ namespace PreviewLabs
 		static string folder, loadedFrom;
 		static Dictionary<string, object> prefs;
 
-		/// <summary>Folder of the saved file (the host sets it; Application.persistentDataPath when not set). The next use after a change loads from there.</summary>
-		public static string Folder { get { return folder ?? UnityEngine.Application.persistentDataPath; } set { folder = value; } }
+		/// <summary>Folder of the saved file (the host sets it at the app's start; Application.persistentDataPath when not set). The next use loads from there.</summary>
+		public static string Folder { get { return folder ?? UnityEngine.Application.persistentDataPath; } set { folder = value; prefs = null; } }
 		public static string FilePath { get { return Path.Combine(Folder, "PlayerPrefs.txt"); } }
 
 		static Dictionary<string, object> Store {
