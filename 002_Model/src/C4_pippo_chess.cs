@@ -121,7 +121,7 @@ public class C4_pippo_chess : MonoBehaviour
 	#region Search
 
 	// Negamax alpha-beta on material; a mate scores Mate less the plies to it, a stalemate 0.
-	public static long nodes; public static bool NOHIST, DELTA = true, PVS, NARROW;
+	public static long nodes; public static bool NOHIST, DELTA = true, PVS, NARROW, BADCAP;
 	private int Search(bool white, int depth, int alpha, int beta, int ply, bool quiesce)
 	{
 		nodes++;
@@ -162,6 +162,7 @@ public class C4_pippo_chess : MonoBehaviour
 		{
 			// Delta pruning: a capture that cannot lift the score to alpha is not tried.
 			if (DELTA && m.Promotion == null && stand + Value(m.Captured.Letter) + 200 <= alpha) continue;
+			if (BADCAP && m.Promotion == null && Value(m.Piece.Letter) > Value(m.Captured.Letter) && board.IsAttacked(m.To, !white)) continue;
 			m.Make(board);
 			int score = -Quiesce(!white, -beta, -alpha);
 			m.TakeBack(board);
