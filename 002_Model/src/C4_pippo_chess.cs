@@ -97,14 +97,7 @@ public class C4_pippo_chess : MonoBehaviour
 		{
 			m.Make(board);
 			// The window starts just below the best score so that equal moves get exact scores.
-			int d = depthByStrength[strength] - 1;
-			int score;
-			if (NARROW && bestScore > -Mate - 1)
-			{
-				score = -Search(!white, d, -bestScore - 1, 1 - bestScore, 1, strength >= 3);
-				if (score > bestScore) score = -Search(!white, d, -Mate - 1, -bestScore, 1, strength >= 3);
-			}
-			else score = -Search(!white, d, -Mate - 1, 1 - bestScore, 1, strength >= 3);
+			int score = -Search(!white, depthByStrength[strength] - 1, -Mate - 1, 1 - bestScore, 1, strength >= 3);
 			m.TakeBack(board);
 			if (score > bestScore)
 			{
@@ -121,25 +114,17 @@ public class C4_pippo_chess : MonoBehaviour
 	#region Search
 
 	// Negamax alpha-beta on material; a mate scores Mate less the plies to it, a stalemate 0.
-	public static long nodes; public static bool NOHIST, DELTA = true, PVS, NARROW, BADCAP;
+	public static long nodes;
 	private int Search(bool white, int depth, int alpha, int beta, int ply, bool quiesce)
 	{
 		nodes++;
 		if (depth <= 0) return quiesce ? Quiesce(white, alpha, beta) : Material(white);
 		List<Move> moves = board.LegalMoves(white);
 		if (moves.Count == 0) return (white ? board.WhiteKingInCheck() : board.BlackKingInCheck()) ? ply - Mate : 0;
-		bool first = true;
 		foreach (Move m in Ordered(moves))
 		{
 			m.Make(board);
-			int score;
-			if (PVS && !first)
-			{
-				score = -Search(!white, depth - 1, -alpha - 1, -alpha, ply + 1, quiesce);
-				if (score > alpha && score < beta) score = -Search(!white, depth - 1, -beta, -alpha, ply + 1, quiesce);
-			}
-			else score = -Search(!white, depth - 1, -beta, -alpha, ply + 1, quiesce);
-			first = false;
+			int score = -Search(!white, depth - 1, -beta, -alpha, ply + 1, quiesce);
 			m.TakeBack(board);
 			if (score >= beta)
 			{
@@ -160,9 +145,9 @@ public class C4_pippo_chess : MonoBehaviour
 		if (stand > alpha) alpha = stand;
 		foreach (Move m in Ordered(board.LegalMoves(white, true)))
 		{
-			// Delta pruning: a capture that cannot lift the score to alpha is not tried.
-			if (DELTA && m.Promotion == null && stand + Value(m.Captured.Letter) + 200 <= alpha) continue;
-			if (BADCAP && m.Promotion == null && Value(m.Piece.Letter) > Value(m.Captured.Letter) && board.IsAttacked(m.To, !white)) continue;
+			// Skipped: captures that cannot lift the score to alpha, and a bigger piece taking a defended smaller one.
+			if (m.Promotion == null && (stand + Value(m.Captured.Letter) + 200 <= alpha
+				|| (Value(m.Piece.Letter) > Value(m.Captured.Letter) && board.IsAttacked(m.To, !white)))) continue;
 			m.Make(board);
 			int score = -Quiesce(!white, -beta, -alpha);
 			m.TakeBack(board);
@@ -181,7 +166,7 @@ public class C4_pippo_chess : MonoBehaviour
 
 	private int Order(Move m)
 	{
-		if (m.Captured == null && m.Promotion == null) return NOHIST ? 0 : history[m.From * 64 + m.To];
+		if (m.Captured == null && m.Promotion == null) return history[m.From * 64 + m.To];
 		return (1 << 24) + (m.Captured != null ? 10 * Value(m.Captured.Letter) - Value(m.Piece.Letter) : 0) + (m.Promotion != null ? 8000 : 0);
 	}
 

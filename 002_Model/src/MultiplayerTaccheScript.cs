@@ -35,7 +35,7 @@ public class MultiplayerTaccheScript : MonoBehaviour {
 	{
 		// TimeSetup must run first because it reads serverTime[1] and mplast_update and rewrites
 		// unixTimeRiporto.
-		TimeSetup();
+		if(nkagn.mplast_update != "0000-00-00 00:00:00") TimeSetup();
 		// One coroutine per key; only the last key gets dasave true, so the save request goes out
 		// once per check.
 		for(int i = 0; i < chiaviPP.Length; i++)
@@ -84,9 +84,7 @@ public class MultiplayerTaccheScript : MonoBehaviour {
 				int division = Mathf.FloorToInt((float)(diff+unixTimeRiporto) / secondsToWait);
 				for(int i = 0; i < division; i++)
 				{
-					// This stops one short of maxTacche, so the loop never brings tacchedapp up to
-					// the cap itself.
-					if(1+tacchedapp < maxTacche)
+					if(tacchedapp < maxTacche)
 					{
 						tacchedapp++;
 						FillOneBar(tacchedapp);

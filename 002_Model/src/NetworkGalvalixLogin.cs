@@ -82,6 +82,7 @@ public class NetworkGalvalixLogin : MonoBehaviour {
 				login_type = ajaxsync["msg"].ToString().Replace("\"",string.Empty);
 				login_user = ajaxsync["user"].ToString().Replace("\"",string.Empty);
 				currentUser.username = ajaxsync["msg2"].ToString().Replace("\"",string.Empty);
+				bool newInstall = ppScript.GetString("player_email") == string.Empty;
 				ppScript.SetString("player_name",currentUser.username);
 				ppScript.SetString("player_email",currentUser.email);
 				ppScript.SetString("player_password",currentUser.password);
@@ -89,7 +90,7 @@ public class NetworkGalvalixLogin : MonoBehaviour {
 				ppScript.SetString("player_social",currentUser.social);
 				ppScript.SetString("player_avatar",currentUser.avatar,true);
 				
-				if(ppScript.GetString("player_email") == string.Empty &&  login_type == "login"){
+				if(newInstall &&  login_type == "login"){
 					// scarico direttamente le playerprefs e le metto al loro posto
 					
 					string urlsync = daUrl+"/web/syncdownload";
@@ -133,31 +134,31 @@ public class NetworkGalvalixLogin : MonoBehaviour {
 					
 					WWWForm synced = FormMaker();
 						foreach (DictionaryEntry pp in ppScript.ppStrings) { 
-							synced.AddField("playerprefs_" + EncryptString(pp.Key.ToString()),  EncryptString(pp.Key.ToString() +"_"+ currentUser.udid + "_" + pp.Value.ToString()));
+							synced.AddField("playerprefs_" + EncryptString(pp.Key.ToString()),  EncryptString(pp.Key.ToString() +"_"+ currentUser.udid + "_" + ppScript.GetString(pp.Key.ToString())));
 						};
 						
 						
 						foreach (DictionaryEntry pp in ppScript.ppInts) { 
-							synced.AddField("playerprefs_" + EncryptString(pp.Key.ToString()),  EncryptString(pp.Key.ToString() +"_"+ currentUser.udid + "_" + pp.Value.ToString()));
+							synced.AddField("playerprefs_" + EncryptString(pp.Key.ToString()),  EncryptString(pp.Key.ToString() +"_"+ currentUser.udid + "_" + ppScript.GetInt(pp.Key.ToString())));
 						};
 						
 						
 						foreach (DictionaryEntry pp in ppScript.ppFloats) { 
-							synced.AddField("playerprefs_" + EncryptString(pp.Key.ToString()),  EncryptString(pp.Key.ToString() +"_"+ currentUser.udid + "_" + pp.Value.ToString()));
+							synced.AddField("playerprefs_" + EncryptString(pp.Key.ToString()),  EncryptString(pp.Key.ToString() +"_"+ currentUser.udid + "_" + ppScript.GetFloat(pp.Key.ToString())));
 						};
 						
 						
 						foreach (DictionaryEntry pp in ppScript.ppBools) { 
-							synced.AddField("playerprefs_" + EncryptString(pp.Key.ToString()),  EncryptString(pp.Key.ToString() +"_"+ currentUser.udid + "_" + pp.Value.ToString()));
+							synced.AddField("playerprefs_" + EncryptString(pp.Key.ToString()),  EncryptString(pp.Key.ToString() +"_"+ currentUser.udid + "_" + ppScript.GetBool(pp.Key.ToString())));
 						};
 						
 						
 						foreach (DictionaryEntry pp in ppScript.ppAchievements) { 
-							synced.AddField("achievement_" + EncryptString(pp.Key.ToString()),  EncryptString(pp.Key.ToString() +"_"+ currentUser.udid + "_" + pp.Value.ToString()));
+							synced.AddField("achievement_" + EncryptString(pp.Key.ToString()),  EncryptString(pp.Key.ToString() +"_"+ currentUser.udid + "_" + ppScript.GetBool(pp.Key.ToString())));
 						};
 						
 						foreach (DictionaryEntry pp in ppScript.ppAchievementsCounts) { 
-							synced.AddField("playerprefs_" + EncryptString(pp.Key.ToString()),  EncryptString(pp.Key.ToString() +"_"+ currentUser.udid + "_" + pp.Value.ToString()));
+							synced.AddField("playerprefs_" + EncryptString(pp.Key.ToString()),  EncryptString(pp.Key.ToString() +"_"+ currentUser.udid + "_" + ppScript.GetInt(pp.Key.ToString())));
 						};
 						
 					WWW syncloaded = new WWW(urlsync, synced);

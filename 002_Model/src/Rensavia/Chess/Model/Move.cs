@@ -37,7 +37,7 @@ namespace Rensavia.Chess.Model
             To = to;
             Piece = board[from];
             capturedSquare = to;
-            if (Piece is IPawn)
+            if (Piece.Letter == 'p')
             {
                 // A diagonal step to the empty en-passant square takes the pawn beside.
                 if (board[to] == null && to == board.EnPassantSquare && Board.File(from) != Board.File(to))
@@ -46,14 +46,14 @@ namespace Rensavia.Chess.Model
                 if (Board.Rank(to) == 0) Promotion = new WhiteQueen();
                 else if (Board.Rank(to) == 7) Promotion = new BlackQueen();
             }
-            else if (Piece is IKing && Math.Abs(to - from) == 2)
+            else if (Piece.Letter == 'K' && Math.Abs(to - from) == 2)
             {
                 rookFrom = (to > from) ? from + 3 : from - 4;
                 rookTo = (from + to) / 2;
             }
             Captured = board[capturedSquare];
             // Taking a rook on its home square drops that side's castling right.
-            if (Captured is IRook)
+            if (Captured != null && Captured.Letter == 'R')
             {
                 if (to == 0) dropBL = true;
                 else if (to == 7) dropBS = true;
