@@ -95,9 +95,9 @@ public class AllAndMore : MonoBehaviour {
 						// status code, and part 3 is LETTO once the message has been read.
 						string[] stsTo = (sys.nkagn.msgTo[i, 1]).Split('_');
 						
-						// Slots for messages already marked LETTO stay null and join as empty
+						// Slots for messages not yet marked LETTO stay null and join as empty
 						// strings.
-						if (stsTo[3] != "LETTO") {
+						if (stsTo[3] == "LETTO") {
 							msgOld[i] = sys.nkagn.msgTo[i, 0];
 						}
 						i++;
@@ -107,7 +107,7 @@ public class AllAndMore : MonoBehaviour {
 						string[] stsFrom = (sys.nkagn.msgFrom[i, 1]).Split('_');
 						
 						
-						if (stsFrom[3] != "LETTO") {
+						if (stsFrom[3] == "LETTO") {
 							msgOld[i + sys.nkagn.msgTo.Length / 10] = sys.nkagn.msgFrom[i, 0];
 						}
 						
@@ -142,13 +142,13 @@ public class AllAndMore : MonoBehaviour {
 							// Unread results are added into statInfo2. The title is then rewritten
 							// with LETTO, so the next pass only counts them and doesn't add them
 							// again.
-							g.statInfo2[1] = (int.Parse(g.statInfo2[1]) + g.countLose).ToString();
+							g.statInfo2[1] = (int.Parse(g.statInfo2[1]) + 1).ToString();
 						} else if (tempTitleTo[2] == "3") {
 							g.countWin++;
-							g.statInfo2[0] = (int.Parse(g.statInfo2[0]) + g.countWin).ToString();
+							g.statInfo2[0] = (int.Parse(g.statInfo2[0]) + 1).ToString();
 						} else if (tempTitleTo[2] == "4") {
 							g.countPate++;
-							g.statInfo2[2] = (int.Parse(g.statInfo2[2]) + g.countPate).ToString();
+							g.statInfo2[2] = (int.Parse(g.statInfo2[2]) + 1).ToString();
 						}
 						string newTitle = tempTitleTo[0] + "_" + tempTitleTo[1]+  "_" + tempTitleTo[2] + "_LETTO";
 						// A null fifth field is replaced with an empty string before the message

@@ -432,19 +432,15 @@ public class BoardInit : MonoBehaviour
 		else
 			message2show = lang.Translate("stalemate");
 
-		if (tipeOfGame == 0)
-		{
-			// statInfo2 0 win, 1 lose, 2 draw, saved by SetPP(8) as win/lose/pate.
-			int k = !mate ? 2 : (lost ? 1 : 0);
-			guiChess.getPref.RefreshStat();
-			guiChess.statInfo2[k] = (int.Parse(guiChess.statInfo2[k]) + 1).ToString();
-			guiChess.setPref.SetPP(8);
-		}
-		else
-		{
-			// The code as the opponent (the message's receiver) reads it: 2 lost, 3 won, 4 draw.
+		// statInfo2 0 win, 1 lose, 2 draw, saved by SetPP(8) as win/lose/pate. In a challenge this counts the
+		// mover's result; the receiver counts it on reading the message (AllAndMore).
+		int k = !mate ? 2 : (lost ? 1 : 0);
+		guiChess.getPref.RefreshStat();
+		guiChess.statInfo2[k] = (int.Parse(guiChess.statInfo2[k]) + 1).ToString();
+		guiChess.setPref.SetPP(8);
+		// The code as the opponent (the message's receiver) reads it: 2 lost, 3 won, 4 draw.
+		if (tipeOfGame == 1)
 			guiChess.statusMsg = !mate ? "4" : (lost ? "3" : "2");
-		}
 		guiChess.popGUI.Set(14);
 	}//CheckGameOver
 

@@ -114,13 +114,13 @@ public class C4_pippo_chess : MonoBehaviour
 	#region Search
 
 	// Negamax alpha-beta on material; a mate scores Mate less the plies to it, a stalemate 0.
-	public static long nodes;
 	private int Search(bool white, int depth, int alpha, int beta, int ply, bool quiesce)
 	{
-		nodes++;
+		bool inCheck = white ? board.WhiteKingInCheck() : board.BlackKingInCheck();
+		// Leaves in check are looked at for mate.
+		List<Move> moves = (depth > 0 || inCheck) ? board.LegalMoves(white) : null;
+		if (moves != null && moves.Count == 0) return inCheck ? ply - Mate : 0;
 		if (depth <= 0) return quiesce ? Quiesce(white, alpha, beta) : Material(white);
-		List<Move> moves = board.LegalMoves(white);
-		if (moves.Count == 0) return (white ? board.WhiteKingInCheck() : board.BlackKingInCheck()) ? ply - Mate : 0;
 		foreach (Move m in Ordered(moves))
 		{
 			m.Make(board);
@@ -139,7 +139,6 @@ public class C4_pippo_chess : MonoBehaviour
 	// Follows captures and promotions until the position is quiet.
 	private int Quiesce(bool white, int alpha, int beta)
 	{
-		nodes++;
 		int stand = Material(white);
 		if (stand >= beta) return stand;
 		if (stand > alpha) alpha = stand;

@@ -800,9 +800,9 @@ public class GUIChess : MonoBehaviour
 									
 		                            string[] split = sysMain.nkagn.msgTo[i, 1].Split(':');
 
-		                            // Matching myID puts the local player on side 1 with camera
-		                            // target 0; otherwise side -1 with target 1.
-		                            if (split[0] == myID)
+		                            // Matching myID, or an empty white slot to fill, puts the local
+		                            // player on side 1 with camera target 0; otherwise side -1 with target 1.
+		                            if (split[0] == myID || flagArmy[0] == "VUOTO")
 		                            {
 		                                indexTargetCamAnd = indexTargetCam = 0;
 		                                blackOrwhite.initialSelectedSide = 1;

@@ -326,9 +326,9 @@ public class SystemaScript : MonoBehaviour
 			List<UM_InAppProduct> productList = new List<UM_InAppProduct>();
 			productList = inapp.ProductResult();
 
-			// Each successful call appends, and the list is never cleared, so a second success
-			// adds every product again. Fields always come from AndroidTemplate, whatever the
-			// platform.
+			// Each successful connection refills the list, so it holds every product once. Fields
+			// always come from AndroidTemplate, whatever the platform.
+			inappProds.Clear();
 			foreach(UM_InAppProduct prods in productList)
 			{
 				InAppProds nuovoProd = new InAppProds();

@@ -60,7 +60,7 @@ public class VideoRecording : MonoBehaviour {
 	{
 		for (int i = 0; i < meta.Length; i++)
 		{
-			Everyplay.SetMetadata(meta[i],values);
+			Everyplay.SetMetadata(meta[i],values[i]);
 		}
 	}
 

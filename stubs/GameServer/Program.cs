@@ -114,6 +114,9 @@ static class Program {
 				var o = others[rnd.Next(others.Count)];
 				return Ok("msg", new[] { o.Id, o.Name, o.Avatar });
 			}
+			case "msg/age": // test hook: a user's messages move N days into the past (the client's cleanup reads old ones)
+				foreach (var m in msgs.Where(x => x.user_from == F("user") || x.user_to == F("user"))) m.at = m.at.AddDays(-int.Parse(F("days")));
+				return Ok();
 			case "newleaderboard": {
 				int.TryParse(F("pp_id"), out int pp);
 				string key = pp >= 1 && pp <= ppIds.Count ? ppIds[pp - 1] : null;

@@ -36,13 +36,15 @@ public static class Everyplay
 
 	public static void SetMetadata(string key, object value) { Metadata[key] = value; }
 
-	/// <summary>The player shares what was recorded: each video uploads and UploadDidComplete answers with its id.</summary>
+	/// <summary>The player shares what was recorded: each video uploads and UploadDidComplete answers with its id, to the
+	/// listeners still alive (an app restart drops those of the run before, as a new process would).</summary>
 	public static void ShowSharingModal()
 	{
 		SharingModalShown = true;
 		for (; VideosRecorded > 0; VideosRecorded--) {
 			Uploaded.Add(Uploaded.Count + 1);
-			if (UploadDidComplete != null) UploadDidComplete(Uploaded.Count);
+			foreach (UploadDidCompleteDelegate d in UploadDidComplete == null ? new Delegate[0] : UploadDidComplete.GetInvocationList())
+				if (d.Target is UnityEngine.Object o && o == null) UploadDidComplete -= d; else d(Uploaded.Count);
 		}
 	}
 }

@@ -22,6 +22,27 @@ namespace Rensavia.Chess.Model
         private static readonly int[] knightRank = { -2, -1, 1, 2, 2, 1, -1, -2 };
         private static readonly int[] lineFile = { 0, 0, 1, -1, 1, 1, -1, -1 };
         private static readonly int[] lineRank = { 1, -1, 0, 0, 1, -1, 1, -1 };
+        // For each square: its knight jumps, and the squares along each direction, nearest first.
+        private static readonly int[][] jumps = new int[64][];
+        private static readonly int[][][] rays = new int[64][][];
+
+        static Board()
+        {
+            for (int sq = 0; sq < 64; sq++)
+            {
+                List<int> jump = new List<int>();
+                rays[sq] = new int[8][];
+                for (int i = 0; i < 8; i++)
+                {
+                    int f = File(sq), r = Rank(sq);
+                    if (OnBoard(f + knightFile[i], r + knightRank[i])) jump.Add((r + knightRank[i]) * 8 + f + knightFile[i]);
+                    List<int> ray = new List<int>();
+                    for (f += lineFile[i], r += lineRank[i]; OnBoard(f, r); f += lineFile[i], r += lineRank[i]) ray.Add(r * 8 + f);
+                    rays[sq][i] = ray.ToArray();
+                }
+                jumps[sq] = jump.ToArray();
+            }
+        }
 
         /// <summary>Castling rights still held.</summary>
         public bool WhiteLongCastling, WhiteShortCastling, BlackLongCastling, BlackShortCastling;
@@ -80,24 +101,25 @@ namespace Rensavia.Chess.Model
         /// </summary>
         public bool IsAttacked(int square, bool byWhite)
         {
-            int f = File(square), r = Rank(square);
-            int pr = byWhite ? r + 1 : r - 1;
-            if (pr >= 0 && pr < 8)
+            foreach (int sq in jumps[square])
             {
-                if (f > 0 && Is(pr * 8 + f - 1, byWhite, 'p')) return true;
-                if (f < 7 && Is(pr * 8 + f + 1, byWhite, 'p')) return true;
+                Piece p = squares[sq];
+                if (p != null && p.Letter == 'N' && p.IsWhite == byWhite) return true;
             }
+            // The first piece met along each direction: a slider of that direction, or next to
+            // the square a king, or a pawn on the diagonal it captures along.
+            int pawnRank = byWhite ? 1 : -1;
             for (int i = 0; i < 8; i++)
             {
-                if (OnBoard(f + knightFile[i], r + knightRank[i])
-                    && Is((r + knightRank[i]) * 8 + f + knightFile[i], byWhite, 'N')) return true;
-                int nf = f + lineFile[i], nr = r + lineRank[i];
-                if (OnBoard(nf, nr) && Is(nr * 8 + nf, byWhite, 'K')) return true;
-                for (; OnBoard(nf, nr); nf += lineFile[i], nr += lineRank[i])
+                int[] ray = rays[square][i];
+                for (int k = 0; k < ray.Length; k++)
                 {
-                    Piece p = squares[nr * 8 + nf];
+                    Piece p = squares[ray[k]];
                     if (p == null) continue;
-                    if (p.IsWhite == byWhite && (p.Letter == 'Q' || p.Letter == (i < 4 ? 'R' : 'B'))) return true;
+                    if (p.IsWhite == byWhite
+                        && (p.Letter == 'Q' || p.Letter == (i < 4 ? 'R' : 'B')
+                            || (k == 0 && (p.Letter == 'K' || (p.Letter == 'p' && i >= 4 && lineRank[i] == pawnRank)))))
+                        return true;
                     break;
                 }
             }
@@ -118,24 +140,25 @@ namespace Rensavia.Chess.Model
                 {
                     case 'p':
                         int dir = white ? -1 : 1;
-                        for (int df = -1; df <= 1; df++) Try(moves, p, from, f + df, r + dir, capturesOnly);
-                        Try(moves, p, from, f, r + 2 * dir, capturesOnly);
+                        for (int df = -1; df <= 1; df++)
+                            if (OnBoard(f + df, r + dir)) Try(moves, p, from, (r + dir) * 8 + f + df, capturesOnly);
+                        if (OnBoard(f, r + 2 * dir)) Try(moves, p, from, from + 16 * dir, capturesOnly);
                         break;
                     case 'N':
-                        for (int i = 0; i < 8; i++) Try(moves, p, from, f + knightFile[i], r + knightRank[i], capturesOnly);
+                        foreach (int to in jumps[from]) Try(moves, p, from, to, capturesOnly);
                         break;
                     case 'K':
-                        for (int i = 0; i < 8; i++) Try(moves, p, from, f + lineFile[i], r + lineRank[i], capturesOnly);
-                        Try(moves, p, from, f + 2, r, capturesOnly);
-                        Try(moves, p, from, f - 2, r, capturesOnly);
+                        for (int i = 0; i < 8; i++)
+                            if (rays[from][i].Length > 0) Try(moves, p, from, rays[from][i][0], capturesOnly);
+                        if (f == 4) { Try(moves, p, from, from + 2, capturesOnly); Try(moves, p, from, from - 2, capturesOnly); }
                         break;
                     default:
                         int first = p.Letter == 'B' ? 4 : 0, last = p.Letter == 'R' ? 4 : 8;
                         for (int i = first; i < last; i++)
-                            for (int nf = f + lineFile[i], nr = r + lineRank[i]; OnBoard(nf, nr); nf += lineFile[i], nr += lineRank[i])
+                            foreach (int to in rays[from][i])
                             {
-                                Try(moves, p, from, nf, nr, capturesOnly);
-                                if (squares[nr * 8 + nf] != null) break;
+                                Try(moves, p, from, to, capturesOnly);
+                                if (squares[to] != null) break;
                             }
                         break;
                 }
@@ -144,18 +167,11 @@ namespace Rensavia.Chess.Model
         }
 
         // Asks the piece for a move to a candidate square (the piece's rules decide).
-        private void Try(List<Move> moves, Piece p, int from, int f, int r, bool capturesOnly)
+        private void Try(List<Move> moves, Piece p, int from, int to, bool capturesOnly)
         {
-            if (!OnBoard(f, r)) return;
-            int to = r * 8 + f;
-            if (capturesOnly && squares[to] == null && !(p.Letter == 'p' && (r == 0 || r == 7 || to == EnPassantSquare))) return;
+            if (capturesOnly && squares[to] == null && !(p.Letter == 'p' && (to < 8 || to >= 56 || to == EnPassantSquare))) return;
             Move m = p.GenerateMove(this, from, to);
             if (m != null) moves.Add(m);
-        }
-        private bool Is(int square, bool white, char letter)
-        {
-            Piece p = squares[square];
-            return p != null && p.Letter == letter && p.IsWhite == white;
         }
         private static bool OnBoard(int f, int r) { return f >= 0 && f < 8 && r >= 0 && r < 8; }
     }
