@@ -329,6 +329,8 @@ public class BoardAnimations : MonoBehaviour {
 		// Cleared so the promotion effect runs once per move.
 		BInit.promote = string.Empty;
 		nonRuotareDopoLaPromozione = true;
+		// The rebuilt board holds no captured piece: a capturing promotion ends as a quiet move.
+		BInit.animPieceClicked = string.Empty; pippoKill = false;
 	}
 	
 	//animazione di ARROCCO

@@ -163,6 +163,7 @@ public class PopGUI : MonoBehaviour {
 					if(init.finito){	g.setPref.SetPP(3);	}
 				}else{
 					g.SwitchStatM(1);
+					if(init.finito){	g.setPref.SetPP(3);	}
 					g.timerCheckMsg = 1000;
 				}
 			} else if(g.challenge) {

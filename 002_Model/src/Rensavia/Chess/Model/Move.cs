@@ -63,8 +63,6 @@ namespace Rensavia.Chess.Model
         }
         /// <summary>The piece a pawn promotes to (a queen by default), or null.</summary>
         public Piece Promotion { get; set; }
-        /// <summary>true when the king castles (the rook moves too).</summary>
-        public bool IsCastling { get { return rookFrom >= 0; } }
 
         /// <summary>The move drops white's long castling right.</summary>
         public void MakeWhiteLongCastlingUnavail() { dropWL = true; }
