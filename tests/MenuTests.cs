@@ -54,6 +54,7 @@ public class MenuTests
 		Assert.Equal("black", e8.color);
 		Assert.Equal(4, p.Engine.c0_moveslist.Length);
 		Assert.Equal(-1, p.Engine.c0_sidemoves);
+		Assert.True(p.Shows("Black's turn"), p.Screen);
 		Assert.StartsWith("U;U;B;", b.memStatusString);
 		Assert.Empty(Host.Errors);
 	}

@@ -1628,7 +1628,7 @@ public class GUIChess : MonoBehaviour
             }
             else
             {
-                GUI.Box(rectSideBox, stringLabelSide[index]);
+                GUI.Box(rectSideBox, stringLabelSide[blackOrwhite.initialSelectedSide == -1 ? 1 - index : index]);
                 rectSideBox.height = percHeight * 11.5f;
             }   
 			if(!blackOrwhite.textChessMate)
