@@ -11,9 +11,11 @@ public class C4_pippo_chess : MonoBehaviour
 
 	private Board board;
 	private const int Mate = 100000;
-	private int[] history = new int[64 * 64];	// quiet moves that caused cut-offs, by from * 64 + to
+	private int[] history;	// quiet moves that caused cut-offs, by from * 64 + to
 	// Plies searched by strength 1..6 (index 0 unused); from strength 3 on captures are followed to the end.
 	private static readonly int[] depthByStrength = { 1, 1, 2, 2, 3, 4, 5 };
+	private const int NodeBudget = 600000;	// about two seconds of search under Mono
+	private int nodesLeft;
 
 	void Awake()
 	{
@@ -89,16 +91,34 @@ public class C4_pippo_chess : MonoBehaviour
 	public string c0_D_best_move(int strength)
 	{
 		strength = System.Math.Max(1, System.Math.Min(6, strength));
+		int depth = depthByStrength[strength];
+		history = new int[64 * 64];
+		// The top strength first searches a ply less, and keeps that answer if the full search runs out of nodes.
+		List<Move> best = null;
+		for (int d = (strength == 6) ? depth - 1 : depth; d <= depth; d++)
+		{
+			nodesLeft = (strength == 6 && d == depth) ? NodeBudget : int.MaxValue;
+			List<Move> found = BestMoves(d, strength >= 3);
+			if (nodesLeft >= 0) best = found;
+		}
+		if (best.Count == 0) return "";
+		Move pick = best[Random.Range(0, best.Count)];
+		return Name(pick.From) + Name(pick.To);
+	}
+
+	// The equally best moves of side c0_sidemoves.
+	private List<Move> BestMoves(int depth, bool quiesce)
+	{
 		bool white = c0_sidemoves == 1;
 		List<Move> best = new List<Move>();
-		history = new int[64 * 64];
 		int bestScore = -Mate - 1;
 		foreach (Move m in Ordered(board.LegalMoves(white)))
 		{
 			m.Make(board);
 			// The window starts just below the best score so that equal moves get exact scores.
-			int score = -Search(!white, depthByStrength[strength] - 1, -Mate - 1, 1 - bestScore, 1, strength >= 3);
+			int score = -Search(!white, depth - 1, -Mate - 1, 1 - bestScore, 1, quiesce);
 			m.TakeBack(board);
+			if (nodesLeft < 0) break;
 			if (score > bestScore)
 			{
 				bestScore = score;
@@ -106,9 +126,7 @@ public class C4_pippo_chess : MonoBehaviour
 			}
 			if (score == bestScore) best.Add(m);
 		}
-		if (best.Count == 0) return "";
-		Move pick = best[Random.Range(0, best.Count)];
-		return Name(pick.From) + Name(pick.To);
+		return best;
 	}
 
 	#region Search
@@ -116,6 +134,7 @@ public class C4_pippo_chess : MonoBehaviour
 	// Negamax alpha-beta on material; a mate scores Mate less the plies to it, a stalemate 0.
 	private int Search(bool white, int depth, int alpha, int beta, int ply, bool quiesce)
 	{
+		if (--nodesLeft < 0) return 0;
 		bool inCheck = white ? board.WhiteKingInCheck() : board.BlackKingInCheck();
 		// Leaves in check are looked at for mate.
 		List<Move> moves = (depth > 0 || inCheck) ? board.LegalMoves(white) : null;
@@ -139,6 +158,7 @@ public class C4_pippo_chess : MonoBehaviour
 	// Follows captures and promotions until the position is quiet.
 	private int Quiesce(bool white, int alpha, int beta)
 	{
+		if (--nodesLeft < 0) return 0;
 		int stand = Material(white);
 		if (stand >= beta) return stand;
 		if (stand > alpha) alpha = stand;
