@@ -17,8 +17,6 @@ public class FacebookUserInfo
 
 	public string id = "";
 	public string name = "";
-	public string first_name = "";
-	public string last_name = "";
 	public string username = "";
 	public string email = "";
 

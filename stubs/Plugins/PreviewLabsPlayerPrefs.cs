@@ -48,7 +48,6 @@ namespace PreviewLabs
 		}
 
 		public static bool HasKey(string key) { return Store.ContainsKey(key); }
-		public static void DeleteKey(string key) { Store.Remove(key); }
 		public static void DeleteAll() { Store.Clear(); }
 
 		static T Get<T>(string key, T defaultValue) { object v; return Store.TryGetValue(key, out v) && v is T ? (T)v : defaultValue; }

@@ -15,7 +15,6 @@ namespace UnityEngine
 		public static float deltaTime { get { return delta; } }
 		public static float timeScale { get; set; } = 1;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float realtimeSinceStartup { get { return (float)real; } }
 	}
 
 	public static class Screen
@@ -38,7 +37,6 @@ namespace UnityEngine
 		// Takes effect at the end of the frame (at once when the host calls it outside frames).
 		public static void LoadLevel(string name) { Host.LoadLevel(name); }
 		public static void OpenURL(string url) { Host.OpenedURLs.Add(url); }
-		public static void Quit() { Host.QuitRequested = true; }
 	}
 
 	public enum SystemLanguage

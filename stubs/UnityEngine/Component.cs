@@ -67,7 +67,6 @@ namespace UnityEngine
 			routines.Clear();
 		}
 
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction { }

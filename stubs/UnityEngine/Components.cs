@@ -5,8 +5,7 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		public float fieldOfView = 60, orthographicSize = 5, depth;
-		public bool orthographic;
+		public float fieldOfView = 60, orthographicSize = 5;
 		public Rect rect = new Rect(0, 0, 1, 1);
 		public int Rendered;	// Render() calls, there being no renderer
 
@@ -57,9 +56,7 @@ namespace UnityEngine
 		public readonly List<string> Played = new List<string>();
 		string current;
 		public bool isPlaying { get { return current != null; } }
-		public bool IsPlaying(string name) { return current == name; }
 		public bool Play(string animation) { current = animation; Played.Add(animation); return true; }
-		public void CrossFade(string animation) { Play(animation); }
 		public void Stop() { current = null; }
 	}
 
@@ -74,7 +71,6 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1;
-		public bool mute;
 		public readonly List<AudioClip> Played = new List<AudioClip>();	// clips started, one-shots included
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = true; Played.Add(clip); }

@@ -32,7 +32,6 @@ namespace UnityEngine
 		}
 
 		#region Activation
-		public bool activeSelf { get { return self; } }
 		public bool activeInHierarchy { get { return self && !destroyed && (transform.parentT == null || transform.parentT.gameObject.activeInHierarchy); } }
 
 		public void SetActive(bool value)

@@ -19,7 +19,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
 		static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo> methods = new Dictionary<KeyValuePair<Type, string>, MethodInfo>();
 		static readonly Queue<Touch[]> touchFrames = new Queue<Touch[]>();
-		static GameObject pointed, clickNext, clicked;
+		static GameObject clickNext, clicked;
 		static bool inFrame, loading;
 		static int building;
 		static string nextLevel;
@@ -32,7 +32,6 @@ namespace UnityEngine
 		public static SystemLanguage SystemLanguage = SystemLanguage.English;
 		public static bool TouchSupported;		// Input.touchSupported
 		public static readonly List<string> OpenedURLs = new List<string>(), Movies = new List<string>();
-		public static bool QuitRequested;
 		public static readonly List<Exception> Errors = new List<Exception>();	// thrown by game code in messages and coroutines (logged, as Unity does)
 
 		// Forgets the objects, scenes, assets, time, input and records; keeps the folders, FixedStep, screen and language.
@@ -41,10 +40,10 @@ namespace UnityEngine
 			foreach (var go in objects) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
 			objects.Clear(); assets.Clear(); scenes.Clear(); pending.Clear(); doomed.Clear(); texts.Clear(); touchFrames.Clear();
 			OpenedURLs.Clear(); Movies.Clear(); Errors.Clear();
-			pointed = clickNext = clicked = null;
-			inFrame = loading = QuitRequested = false; building = 0; nextLevel = null; fixedTime = 0;
+			clickNext = clicked = null;
+			inFrame = loading = false; building = 0; nextLevel = null; fixedTime = 0;
 			Time.now = Time.real = 0; Time.delta = 0; Time.frames = 0; Time.timeScale = 1;
-			Input.list = new Touch[0]; Input.down = Input.held = Input.up = false;
+			Input.list = new Touch[0]; Input.down = false;
 			Application.loadedLevelName = "";
 		}
 
@@ -308,19 +307,16 @@ namespace UnityEngine
 		#endregion
 
 		#region Input and events
-		// Mouse button 0 goes down in the next frame at the object's screen point (and up in the one after);
+		// Mouse button 0 goes down in the next frame at the object's screen point;
 		// Physics.Raycast answers the object during that frame.
 		public static void ClickObject(GameObject go) { clickNext = go; }
-		// Physics.Raycast answers this object from now on (null: nothing), e.g. for touches.
-		public static void PointAt(GameObject go) { pointed = go; }
 		// One call gives the touches of one coming frame; frames without queued touches have none.
 		public static void QueueTouches(params Touch[] touches) { touchFrames.Enqueue(touches); }
-		internal static GameObject Pointed { get { return clicked != null ? clicked : pointed; } }
+		internal static GameObject Pointed { get { return clicked; } }
 
 		static void InputFrame()
 		{
-			Input.up = Input.held;
-			Input.down = Input.held = clickNext != null;
+			Input.down = clickNext != null;
 			clicked = clickNext;
 			clickNext = null;
 			if (clicked != null)
@@ -331,7 +327,6 @@ namespace UnityEngine
 			Input.list = touchFrames.Count > 0 ? touchFrames.Dequeue() : new Touch[0];
 		}
 
-		public static void ApplicationPause(bool paused) { SendAll("OnApplicationPause", paused); }
 		public static void ApplicationFocus(bool focused) { SendAll("OnApplicationFocus", focused); }
 		public static void ApplicationQuit() { SendAll("OnApplicationQuit", null); }
 

@@ -4,7 +4,7 @@ namespace UnityEngine
 	public static class Input
 	{
 		internal static Touch[] list = new Touch[0];
-		internal static bool down, held, up;
+		internal static bool down;
 		internal static Vector3 mouse;
 		public static bool touchSupported { get { return Host.TouchSupported; } }
 		public static int touchCount { get { return list.Length; } }
@@ -12,8 +12,6 @@ namespace UnityEngine
 		public static Touch[] touches { get { return (Touch[])list.Clone(); } }
 		public static Vector3 mousePosition { get { return mouse; } }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
-		public static bool GetMouseButton(int button) { return button == 0 && held; }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
 	}
 
 	public struct Touch
@@ -29,7 +27,6 @@ namespace UnityEngine
 	{
 		public Vector3 origin, direction;
 		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-		public Vector3 GetPoint(float distance) { return origin + direction * distance; }
 	}
 
 	public struct RaycastHit
@@ -40,7 +37,7 @@ namespace UnityEngine
 		public float distance;
 	}
 
-	// No geometry: a ray hits the object the host points at (Host.PointAt, Host.ClickObject), whatever the ray.
+	// No geometry: a ray hits the object the host points at (Host.ClickObject), whatever the ray.
 	public static class Physics
 	{
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, Mathf.Infinity); }
