@@ -159,7 +159,6 @@ public class UM_InAppPurchaseManager : SA_Singleton<UM_InAppPurchaseManager>
 	public static bool TestAnswersPaid;
 
 	public bool IsConnected;
-	readonly HashSet<string> purchased = new HashSet<string>();
 
 	/// <summary>Answers on_billing_connect_finished (connected) a frame later.</summary>
 	public void Init()
@@ -173,11 +172,8 @@ public class UM_InAppPurchaseManager : SA_Singleton<UM_InAppPurchaseManager>
 	{
 		UM_InAppProduct p = UltimateMobileSettings.Instance.InAppProducts.Find(x => x.id == productId);
 		bool paid = TestAnswersPaid && IsConnected && p != null;
-		if (paid && !p.IsConsumable) purchased.Add(productId);
 		DispatchNextFrame("on_purchase_flow_finished", new UM_PurchaseResult { isSuccess = paid, product = p ?? new UM_InAppProduct { id = productId } });
 	}
-
-	public bool IsProductPurchased(string productId) { return purchased.Contains(productId); }
 }
 
 public class BaseIOSFeaturePreview : MonoBehaviour { }
