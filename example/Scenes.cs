@@ -6,8 +6,8 @@ using UnityEngine;
 
 public static class Scenes
 {
-	public static readonly string[] Armies = { "O", "U", "H" };
-	public static readonly string[] PieceKinds = { "pawn", "rook", "knight", "bishop", "queen", "king" };
+	static readonly string[] Armies = { "O", "U", "H" };
+	static readonly string[] PieceKinds = { "pawn", "rook", "knight", "bishop", "queen", "king" };
 
 	#region Registration
 
@@ -68,14 +68,11 @@ public static class Scenes
 					Host.RegisterAsset("ARMY/" + colour + army + "/" + colour + army + kind, Piece(colour, army, kind));
 	}
 
-	// A piece prefab: a "Position" pivot, a "Scaler" child with the animations, MyName with its sound data.
+	// A piece prefab: a "Position" pivot, its animations, MyName with its sound data.
 	static GameObject Piece(string colour, string army, string kind)
 	{
 		GameObject go = new GameObject(colour + army + kind);
 		new GameObject("Position").transform.parent = go.transform;
-		GameObject scaler = new GameObject("Scaler");
-		scaler.transform.parent = go.transform;
-		scaler.AddComponent<Animation>();
 		go.AddComponent<Animation>();
 		MyName n = go.AddComponent<MyName>();
 		n.color = colour == "W" ? "white" : "black";

@@ -83,7 +83,28 @@ public class ChallengeTests : IDisposable
 	}
 
 	[Fact]
-	public void ChallengeAsWhite()
+	public void ChallengeAsBlack()
+	{
+		Player a = new Player(Server.Url), b = new Player(Server.Url);
+		string nb = SignUp(b), na = SignUp(a);
+		Challenge(a, nb, false);
+		Assert.Contains(nb + ". Wait", a.Popup.popupMsg.text);
+		a.Click("OK").Wait(1);
+		Assert.True(a.Shows(nb + "\nOpponent's turn"), a.Screen);
+		Open(b);
+		Answer(b, na, true);
+		Assert.Equal(1, b.Board.initialSelectedSide);
+		Assert.True(Vector3.Distance(GameObject.Find("TargetAndreaW").transform.position, b.Menu.cameraSide.transform.position) < 1f, "white's camera");
+		b.Move("e2", "e4");
+		Send(b);
+		Open(a);
+		Answer(a, nb, false);
+		Assert.Equal(-1, a.Board.initialSelectedSide);
+		Assert.Equal("wp", a.Engine.c0_D_what_at("e4"));
+	}
+
+	[Fact]
+	public void ChallengeAsWhiteToMateCountedOnce()
 	{
 		Player a = new Player(Server.Url), b = new Player(Server.Url);
 		string nb = SignUp(b), na = SignUp(a);
@@ -106,43 +127,6 @@ public class ChallengeTests : IDisposable
 		Answer(a, nb, false);
 		Assert.Equal("bp", a.Engine.c0_D_what_at("e5"));
 		Assert.Equal("f2f3e7e5", a.Engine.c0_moveslist);
-	}
-
-	[Fact]
-	public void ChallengeAsBlack()
-	{
-		Player a = new Player(Server.Url), b = new Player(Server.Url);
-		string nb = SignUp(b), na = SignUp(a);
-		Challenge(a, nb, false);
-		Assert.Contains(nb + ". Wait", a.Popup.popupMsg.text);
-		a.Click("OK").Wait(1);
-		Assert.True(a.Shows(nb + "\nOpponent's turn"), a.Screen);
-		Open(b);
-		Answer(b, na, true);
-		Assert.Equal(1, b.Board.initialSelectedSide);
-		Assert.True(Vector3.Distance(GameObject.Find("TargetAndreaW").transform.position, b.Menu.cameraSide.transform.position) < 1f, "white's camera");
-		b.Move("e2", "e4");
-		Send(b);
-		Open(a);
-		Answer(a, nb, false);
-		Assert.Equal(-1, a.Board.initialSelectedSide);
-		Assert.Equal("wp", a.Engine.c0_D_what_at("e4"));
-	}
-
-	[Fact]
-	public void MateIsSeenAndCountedOnce()
-	{
-		Player a = new Player(Server.Url), b = new Player(Server.Url);
-		string nb = SignUp(b), na = SignUp(a);
-		Challenge(a, nb, true);
-		a.Move("f2", "f3");
-		Send(a);
-		Open(b);
-		Answer(b, na, true);
-		b.Move("e7", "e5");
-		Send(b);
-		Open(a);
-		Answer(a, nb, false);
 		a.Move("g2", "g4");
 		Send(a);
 		Open(b);

@@ -61,8 +61,8 @@ public class BoardInit : MonoBehaviour
 	public string animMoveFrom;
 	public string animMoveTo;
 	public float lastDistance;
-	public Quaternion pieceRotation = Quaternion.identity;
-	public Quaternion pieceRotationRev;
+	public Quaternion pieceRotation = Quaternion.identity;		// white faces +z (towards rank 8)
+	public Quaternion pieceRotationRev = Quaternion.Euler(0, 180, 0);	// black the other way
 	public GUIText textReplay;
 
 	//--- cameras (BoardCamera)
@@ -140,9 +140,6 @@ public class BoardInit : MonoBehaviour
 		textReplay.enabled = false;
 
 		inputDevice = Input.touchSupported ? 0 : 1;
-		// White faces +z (towards rank 8), black the other way.
-		pieceRotation = Quaternion.identity;
-		pieceRotationRev = Quaternion.Euler(0, 180, 0);
 
 		BMove.enabled = false;
 	}//LateAwake
