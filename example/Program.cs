@@ -10,12 +10,18 @@ public static class Program
 {
 	const string Help = "commands: click N | type N TEXT | slide N VALUE | touch SQUARE | swipe DX | pinch D | wait SECONDS | quit";
 
-	// Arguments: server address, prefs folder, screen size (e.g. 1024x768).
+	// Arguments: server address, prefs folder, screen size (e.g. 1024x768), the Facebook user's name (optional).
 	public static int Main(string[] args)
 	{
 		string server = args.Length > 0 ? args[0] : "http://127.0.0.1:8080/";
 		string prefs = args.Length > 1 ? args[1] : Path.Combine(Path.GetTempPath(), "chess-prefs");
 		string[] size = (args.Length > 2 ? args[2] : "1024x768").Split('x');
+		if (args.Length > 3)
+		{
+			// The account the Facebook stand-in signs in, its id and email made from the name.
+			string id = Uri.EscapeDataString(args[3].ToLowerInvariant());
+			SPFacebook.Account = new FacebookUserInfo { id = id, name = args[3], username = args[3], email = id + "@facebook.example" };
+		}
 		Scenes.Register(server.EndsWith("/") ? server : server + "/", prefs, int.Parse(size[0]), int.Parse(size[1]));
 		Scenes.Start();
 		// The intro plays its logo, then loads the menus.
@@ -33,6 +39,8 @@ public static class Program
 			Console.Write(error ?? ScreenText());
 			if (error != null) Console.WriteLine(Help);
 		}
+		// The app closes: Unity sends OnApplicationQuit (SystemPlayerPrefs saves then).
+		Host.ApplicationQuit();
 		return 0;
 	}
 

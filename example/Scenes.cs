@@ -119,7 +119,7 @@ public static class Scenes
 		core.AddComponent<NetworkGalvalixLogin>().daUrl = serverUrl;
 		core.AddComponent<SystemPlayerPrefs>();
 		core.AddComponent<LanguageController>().fonts = new[] { new Font("Latin"), new Font("Chinese"), new Font("Japanese") };
-		core.AddComponent<MultiplayerTaccheScript>();
+		core.AddComponent<MultiplayerTaccheScript>().chiaviPP = new[] { "tacche" };
 
 		Child(zSystem, "Ads").AddComponent<UM_AdExample>();
 		Child(zSystem, "Billing").AddComponent<UM_BillingExample>();

@@ -167,7 +167,6 @@ public class AccountTests
 		Player p = SignUp(Email(), "Tacche");
 		NetworkGalvalixBased net = Net;
 		MultiplayerTaccheScript bars = GameObject.Find("zSystem/Core").GetComponent<MultiplayerTaccheScript>();
-		bars.chiaviPP = new[] { "bars" };
 		Run(net.MultiplayerFromDB());
 		Assert.Equal("0000-00-00 00:00:00", net.mplast_update);
 		bars.CheckForUpdatedRecharge();
@@ -175,7 +174,7 @@ public class AccountTests
 		Assert.Empty(Host.Errors);
 		Assert.NotEqual("0000-00-00 00:00:00", net.mplast_update);
 		bars.tacchedapp = 15;
-		bars.UsoTacca(2, "bars");
+		bars.UsoTacca(2, bars.chiaviPP[0]);
 		Assert.Equal(13, bars.tacchedapp);
 		Thread.Sleep(1100);
 		p.Click("Home").Wait(0.5f);

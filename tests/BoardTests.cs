@@ -69,6 +69,35 @@ public class BoardTests
 		Agrees(p);
 	}
 
+	// The AI's answer, replaced by this one ("b4,c3") once the AI has chosen.
+	static void Answer(Player p, string move)
+	{
+		BoardInit b = p.Board;
+		Assert.True(Host.RunUntil(() => b.answer.Length > 0, 30f), "the AI answers");
+		b.answer = move;
+		p.WaitForAnswer();
+	}
+
+	[Fact]
+	public void EnPassantBothWaysAndNoFalseCastling()
+	{
+		// Black has just played d7-d5 beside white's e5 pawn; the white king stands on e2, the queen on e1.
+		Player p = Resume("O;O;W;e2,e4;b7,b5;e4,e5;b5,b4;d2,d3;a7,a6;c1,g5;a6,a5;e1,e2;h7,h6;d1,e1;d7,d5;");
+		p.Move("e5", "d6");
+		Assert.Equal("", p.Engine.c0_D_what_at("d5"));
+		Assert.Equal(1, p.Hub.ppScript.GetInt("killedPawn"));
+		Agrees(p);
+		Answer(p, "a5,a4");
+		p.Move("c2", "c4");
+		Answer(p, "b4,c3");
+		Assert.Equal("", p.Engine.c0_D_what_at("c4"));
+		Agrees(p);
+		// The queen's e1-c1 is no castling: the a1 rook stays.
+		p.Move("e1", "c1").WaitForAnswer();
+		Assert.Equal("wR", p.Engine.c0_D_what_at("a1"));
+		Agrees(p);
+	}
+
 	[Fact]
 	public void MateEndsAndCountsOnce()
 	{

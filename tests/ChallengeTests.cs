@@ -104,7 +104,7 @@ public class ChallengeTests : IDisposable
 	}
 
 	[Fact]
-	public void ChallengeAsWhiteToMateCountedOnce()
+	public void ChallengeAsWhiteToMateCountedOnceThenANewOne()
 	{
 		Player a = new Player(Server.Url), b = new Player(Server.Url);
 		string nb = SignUp(b), na = SignUp(a);
@@ -143,6 +143,19 @@ public class ChallengeTests : IDisposable
 		Open(a);
 		Assert.Equal("1", a.Menu.statInfo2[1]);
 		Assert.Equal("0", a.Menu.statInfo2[0]);
+		// A second challenge opens its own board, not the finished one.
+		Open(b);
+		Challenge(b, na, true);
+		b.Move("e2", "e4");
+		Send(b);
+		Open(a);
+		Answer(a, nb, true);
+		Assert.Equal("e2e4", a.Engine.c0_moveslist);
+		a.Move("e7", "e5");
+		Send(a);
+		Open(b);
+		Answer(b, na, false);
+		Assert.Equal("e2e4e7e5", b.Engine.c0_moveslist);
 	}
 
 	[Fact]

@@ -1,6 +1,7 @@
 // Test helpers: the game network stand-in on a free loopback port, and a player driving the example's scenes by
 // the front end's commands.
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -56,6 +57,23 @@ public class Player
 		Assert.True(Host.RunUntil(() => Application.loadedLevelName == "Start" && Host.Controls.Count > 0, 30f), "the intro loads the menus");
 		Wait(1);
 		return this;
+	}
+
+	/// <summary>Runs the front end (Program.Main) on this player's prefs to the end of its input: each line is made
+	/// when the front end reads it, from the screen the last command left.</summary>
+	public void FrontEnd(params Func<string>[] lines)
+	{
+		TextReader stdin = Console.In;
+		Console.SetIn(new Typist(lines));
+		try { Assert.Equal(0, Program.Main(new[] { Url, Prefs })); }
+		finally { Console.SetIn(stdin); }
+	}
+
+	class Typist : TextReader
+	{
+		readonly Queue<Func<string>> lines;
+		public Typist(Func<string>[] lines) { this.lines = new Queue<Func<string>>(lines); }
+		public override string ReadLine() { return lines.Count > 0 ? lines.Dequeue()() : null; }
 	}
 
 	public string Screen { get { return Program.ScreenText(); } }

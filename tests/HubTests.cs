@@ -212,14 +212,12 @@ public class HubTests : IDisposable
 	}
 
 	[Fact]
-	public void PrefsSurviveARestart()
+	public void LanguageSurvivesTheFrontEndsEnd()
 	{
-		Player p = new Player().Open();
-		p.Hub.ppScript.SetInt("money", 7);
-		p.Hub.ChangeLanguage("it");
-		Host.ApplicationQuit();
+		Player p = new Player();
+		p.FrontEnd(() => "click " + p.Control("Guest").Index, () => "click " + p.Control("Settings").Index, () => "click " + p.Control("English").Index);
 		p.Open();
-		Assert.Equal(7, p.Hub.ppScript.GetInt("money"));
 		Assert.Equal("it", p.Hub.langScript.lang);
+		Assert.True(p.Shows("Accedi per giocare"), p.Screen);
 	}
 }

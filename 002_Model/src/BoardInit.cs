@@ -287,7 +287,7 @@ public class BoardInit : MonoBehaviour
 		{
 			string from = moves[i].Substring(0, 2);
 			string to = moves[i].Substring(3, 2);
-			string killed = C0.c0_D_what_at(to);
+			string killed = C0.c0_D_what_at(C0.c0_D_taken_at(from, to));
 			if (killed.Length > 0)
 				AddListKilled(killed);
 			C0.c0_become_from_engine = Piece2promote;

@@ -272,7 +272,7 @@ public class BoardMovePieces : MonoBehaviour
 		//---then we check validity of destination
 		if (flgdest == true)
 		{
-			strret = C0.c0_D_what_at(nameObj);
+			strret = C0.c0_D_what_at(C0.c0_D_taken_at(BInit.pieceSelected, nameObj));
 			
 			
 			BInit.animPieceClicked = strret;
@@ -291,7 +291,7 @@ public class BoardMovePieces : MonoBehaviour
 					// to the remote opponent below.
 					BInit.WriteStatusString(BInit.pieceSelected + "," + nameObj);//azzarda la mossa backup
 					
-					string buddyManKilled = C0.c0_D_what_at(nameObj);
+					string buddyManKilled = strret;
 					if (buddyManKilled.Length > 0)
 					{
 						manKilled = true;
@@ -351,7 +351,7 @@ public class BoardMovePieces : MonoBehaviour
 		// For example "e7-e5" gives "e7" and "e5". A shorter string throws.
 		string cFrom = BInit.answer.Substring(0, 2);
 		string cTo = BInit.answer.Substring(3, 2);
-		string tmpStr = C0.c0_D_what_at(cTo);
+		string tmpStr = C0.c0_D_what_at(C0.c0_D_taken_at(cFrom, cTo));
 		BInit.animPieceClicked = tmpStr;
 		BInit.WriteStatusString(BInit.answer);
 		// The answer is cleared before mMove, so Update does not replay the same reply on the next
@@ -368,10 +368,13 @@ public class BoardMovePieces : MonoBehaviour
 		// is empty and promotion could no longer be detected.
 		string whoIsIt = C0.c0_D_what_at(moveFrom);
 		//--- Eventual killing piece
-		string manKilled = C0.c0_D_what_at(moveTo);
+		string taken = C0.c0_D_taken_at(moveFrom, moveTo);
+		string manKilled = C0.c0_D_what_at(taken);
 		if (manKilled.Length > 0)
 		{
 			BInit.AddListKilled(manKilled);
+			// En passant: the taken pawn goes by the destination's name, where BoardAnimations kills it.
+			GameObject.Find("piece_" + taken).name = "piece_" + moveTo;
 		}
 		
 		//--- Inform the chess engine what man I'm going to promote
@@ -424,21 +427,21 @@ public class BoardMovePieces : MonoBehaviour
 	public void GetPromoteArrocc(string chi)
 	{
 		string movement = BInit.animMoveFrom + BInit.animMoveTo;
-		// Castling is recognised only by the king's fixed squares. The rook is then animated from
+		// Castling is the king's move between its fixed squares. The rook is then animated from
 		// its corner square to the square beside the king.
-		if (movement == "e1c1")
+		if (movement == "e1c1" && chi == "wK")
 		{
 			StartCoroutine(BAnim.AnimArrocco("e1", "c1", "a1", "d1"));
 		}
-		if (movement == "e1g1")
+		if (movement == "e1g1" && chi == "wK")
 		{
 			StartCoroutine(BAnim.AnimArrocco("e1", "g1", "h1", "f1"));
 		}
-		if (movement == "e8g8")
+		if (movement == "e8g8" && chi == "bK")
 		{
 			StartCoroutine(BAnim.AnimArrocco("e8", "g8", "h8", "f8"));
 		}
-		if (movement == "e8c8")
+		if (movement == "e8c8" && chi == "bK")
 		{
 			StartCoroutine(BAnim.AnimArrocco("e8", "c8", "a8", "d8"));
 		}

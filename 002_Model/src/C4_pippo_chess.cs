@@ -64,6 +64,13 @@ public class C4_pippo_chess : MonoBehaviour
 		c0_moveslist += from + to;
 	}
 
+	// The square whose piece the move from-to takes: the destination, or the pawn beside it en passant.
+	public string c0_D_taken_at(string from, string to)
+	{
+		Move m = FindMove(from, to);
+		return m != null ? Name(m.CapturedSquare) : to;
+	}
+
 	public string c0_get_next_moves()
 	{
 		string list = "";

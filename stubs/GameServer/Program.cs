@@ -155,6 +155,8 @@ static class Program {
 			case "msg/read": {
 				int.TryParse(F("days"), out int days);
 				var sel = msgs.Where(m => m.status == F("status") && m.game == F("game") && (days <= 0 || m.at < DateTime.UtcNow.AddDays(-days))).ToList();
+				// Open challenges (title status "1") first: the client takes the first ones it counts as open.
+				sel = sel.OrderBy(m => m.title.Split('_').ElementAtOrDefault(2) == "1" ? 0 : 1).ToList();
 				var from = sel.Where(m => m.user_from == me.Id).ToList();
 				var to = sel.Where(m => m.user_to == me.Id).ToList();
 				Func<IEnumerable<string>, object> names = ids => ids.Distinct().Select(ById).Where(u => u != null).ToDictionary(u => u.Id, u => new { name = u.Name, avatar = u.Avatar });

@@ -19,7 +19,7 @@ namespace Rensavia.Chess.Model
         public readonly Piece Piece;
         /// <summary>The captured piece (null for none) and the square it stood on.</summary>
         public readonly Piece Captured;
-        private readonly int capturedSquare;
+        public readonly int CapturedSquare;
         private readonly int rookFrom = -1, rookTo = -1;
         private readonly int enPassantAfter = -1;
         // Castling rights this move drops: white long, white short, black long, black short.
@@ -36,12 +36,12 @@ namespace Rensavia.Chess.Model
             From = from;
             To = to;
             Piece = board[from];
-            capturedSquare = to;
+            CapturedSquare = to;
             if (Piece.Letter == 'p')
             {
                 // A diagonal step to the empty en-passant square takes the pawn beside.
                 if (board[to] == null && to == board.EnPassantSquare && Board.File(from) != Board.File(to))
-                    capturedSquare = Board.Rank(from) * 8 + Board.File(to);
+                    CapturedSquare = Board.Rank(from) * 8 + Board.File(to);
                 if (Math.Abs(to - from) == 16) enPassantAfter = (from + to) / 2;
                 if (Board.Rank(to) == 0) Promotion = new WhiteQueen();
                 else if (Board.Rank(to) == 7) Promotion = new BlackQueen();
@@ -51,7 +51,7 @@ namespace Rensavia.Chess.Model
                 rookFrom = (to > from) ? from + 3 : from - 4;
                 rookTo = (from + to) / 2;
             }
-            Captured = board[capturedSquare];
+            Captured = board[CapturedSquare];
             // Taking a rook on its home square drops that side's castling right.
             if (Captured != null && Captured.Letter == 'R')
             {
@@ -84,7 +84,7 @@ namespace Rensavia.Chess.Model
             savedBS = board.BlackShortCastling;
             savedEnPassant = board.EnPassantSquare;
 
-            board[capturedSquare] = null;
+            board[CapturedSquare] = null;
             board[From] = null;
             board[To] = Promotion ?? Piece;
             if (rookFrom >= 0)
@@ -109,7 +109,7 @@ namespace Rensavia.Chess.Model
                 board[rookTo] = null;
             }
             board[To] = null;
-            board[capturedSquare] = Captured;
+            board[CapturedSquare] = Captured;
             board[From] = Piece;
 
             board.WhiteLongCastling = savedWL;
