@@ -212,11 +212,13 @@ public class HubTests : IDisposable
 	}
 
 	[Fact]
-	public void LanguageSurvivesTheFrontEndsEnd()
+	public void PrefsSurviveTheFrontEndsEnd()
 	{
 		Player p = new Player();
-		p.FrontEnd(() => "click " + p.Control("Guest").Index, () => "click " + p.Control("Settings").Index, () => "click " + p.Control("English").Index);
+		p.FrontEnd(() => { p.Hub.ppScript.SetInt("money", 7); return "click " + p.Control("Guest").Index; },
+			() => "click " + p.Control("Settings").Index, () => "click " + p.Control("English").Index);
 		p.Open();
+		Assert.Equal(7, p.Hub.ppScript.GetInt("money"));
 		Assert.Equal("it", p.Hub.langScript.lang);
 		Assert.True(p.Shows("Accedi per giocare"), p.Screen);
 	}
