@@ -54,11 +54,12 @@ public static class Scenes
 
 	static void RegisterAssets()
 	{
-		// Army textures: a leading digit orders them, two per army (white, black), GUIChess pairs them.
+		// Army textures: a leading digit orders them, two per army (black, then white: the white king
+		// stands second, where GUIChess puts it back), GUIChess pairs them.
 		for (int i = 0; i < Armies.Length; i++)
 		{
-			Host.RegisterAsset("ARMY/" + (2 * i) + "W" + Armies[i], Blank((2 * i) + "W" + Armies[i]));
-			Host.RegisterAsset("ARMY/" + (2 * i + 1) + "B" + Armies[i], Blank((2 * i + 1) + "B" + Armies[i]));
+			Host.RegisterAsset("ARMY/" + (2 * i) + "B" + Armies[i], Blank((2 * i) + "B" + Armies[i]));
+			Host.RegisterAsset("ARMY/" + (2 * i + 1) + "W" + Armies[i], Blank((2 * i + 1) + "W" + Armies[i]));
 		}
 		for (int i = 0; i < 3; i++)
 			Host.RegisterAsset("WORLDS/world" + i, Blank("world" + i));

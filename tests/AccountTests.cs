@@ -78,6 +78,12 @@ public class AccountTests
 			Assert.Equal(SPFacebook.Account.email, p.Hub.ppScript.GetString("player_email"));
 			Assert.Equal("facebook", p.Hub.ppScript.GetString("player_social"));
 			Assert.Equal(Server.Url + "42/picture?type=small", p.Hub.ppScript.GetString("player_avatar"));
+			// Signed in again from the hub itself: the login ends its loading, on the same device id.
+			string udid = p.Hub.ppScript.GetString("player_udid");
+			p.Hub.FacebookLogin(p.Hub.gameObject);
+			p.Wait(1);
+			Assert.False(p.Hub.nkagn.isLoading);
+			Assert.Equal(udid, p.Hub.ppScript.GetString("player_udid"));
 		}
 		finally { SPFacebook.Account = null; }
 	}
@@ -136,6 +142,12 @@ public class AccountTests
 		string bId = b.Menu.myID;
 		Run(b.Hub.loginScript.AjaxChangeAvatar("4"));
 		Assert.Equal("4", b.Hub.ppScript.GetString("player_avatar"));
+		// With the server out of reach the avatar stays and the loading ends.
+		b.Hub.loginScript.daUrl = "http://127.0.0.1:9/";
+		Run(b.Hub.loginScript.AjaxChangeAvatar("5"));
+		Assert.Equal("4", b.Hub.ppScript.GetString("player_avatar"));
+		Assert.False(Net.isLoading);
+		Assert.Empty(Host.Errors);
 		SignUp(Email(), "Amico");
 		NetworkGalvalixBased net = Net;
 		Run(net.FriendAdd(bId));
@@ -182,6 +194,31 @@ public class AccountTests
 		bars.CheckForUpdatedRecharge();
 		Host.RunSeconds(0.2f);
 		Assert.Equal(15, bars.tacchedapp);
+		// Two keys share the bars: 150 s at 60 s a bar refill two, once, and the 30 s left count
+		// toward the next 31 s. A check that refills nothing carries nothing: 40 s, then 70 s since
+		// the same update refill one.
+		bars.chiaviPP = new[] { "tacche", "tacche2" };
+		bars.timeToRefillOne = 60f;
+		bars.tacchedapp = 10;
+		bars.unixTimeRiporto = 0;
+		Func<string, int, int> check = (update, seconds) =>
+		{
+			net.mplast_update = update;
+			net.serverTime = new[] { "", DateTime.Parse(update).AddSeconds(seconds).ToString("yyyy-MM-dd HH:mm:ss") };
+			bars.CheckForUpdatedRecharge();
+			return bars.tacchedapp;
+		};
+		Assert.Equal(12, check("2026-01-01 00:00:00", 150));
+		Assert.Equal(13, check("2026-01-01 00:02:30", 31));
+		Assert.Equal(13, check("2026-01-01 00:03:01", 40));
+		Assert.Equal(14, check("2026-01-01 00:03:01", 70));
+		// A failed save keeps the last update.
+		Host.RunSeconds(0.2f);
+		string saved = net.mplast_update;
+		net.daUrl = "http://127.0.0.1:9/";
+		Run(net.MultiplayerFromDB(true));
+		Assert.Equal(saved, net.mplast_update);
+		Assert.Empty(Host.Errors);
 	}
 
 	[Fact]

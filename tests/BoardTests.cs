@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Text;
+using DarkTonic.MasterAudio;
 using UnityEngine;
 using Xunit;
 
@@ -102,8 +103,10 @@ public class BoardTests
 	public void MateEndsAndCountsOnce()
 	{
 		Player p = Resume("O;O;W;e2,e4;e7,e5;f1,c4;b8,c6;d1,h5;g8,f6;");
+		MasterAudio.LastEvents.Clear();
 		p.Move("h5", "f7").Wait(3);
 		Assert.True(p.Board.gameOver && p.Board.finito);
+		Assert.Single(MasterAudio.LastEvents, "SoundWin");
 		Assert.True(p.Popup.popup);
 		Assert.Equal("Checkmate!\nYou won!", p.Popup.popupMsg.text);
 		Assert.DoesNotContain("Surrender", p.Screen);
@@ -124,8 +127,10 @@ public class BoardTests
 		Player p = new Player(Server.Url).Open();
 		p.Hub.ppScript.SetInt("aiStrength", 2);
 		p = Resume("O;O;W;f2,f3;e7,e5;", p);
+		MasterAudio.LastEvents.Clear();
 		p.Move("g2", "g4").WaitForAnswer().Wait(2);
 		Assert.Equal("bQ", p.Engine.c0_D_what_at("h4"));
+		Assert.DoesNotContain("SoundWin", MasterAudio.LastEvents);
 		Assert.Equal("Checkmate!\nYou lost!", p.Popup.popupMsg.text);
 		p.Click("OK").Click("Back to menu").Click("OK");
 		// Sam Loyd's stalemate in ten: the queen's last move leaves black no move.
@@ -147,8 +152,10 @@ public class BoardTests
 		string saved = p.Board.memStatusString, board = p.BoardText;
 		p.Click("Back to menu").Click("OK");
 		Assert.Null(p.BoardText);
-		// The app starts again, signs in by itself and offers the game.
-		p.Open().Wait(2).Click("New single battle").Click("Resume").Wait(5);
+		// The app starts again, signs in by itself and offers the game, Back below Resume.
+		p.Open().Wait(2).Click("New single battle");
+		Assert.True(p.Control("Back").Rect.y >= p.Control("Resume").Rect.yMax, p.Screen);
+		p.Click("Resume").Wait(5);
 		Assert.Equal(saved, p.Board.memStatusString);
 		Assert.Equal(board, p.BoardText);
 		Agrees(p);

@@ -17,9 +17,9 @@ public class ChallengeTests : IDisposable
 	}
 
 	// A new account: email sign-in, then the nickname a new account asks for; returns the nickname.
-	static string SignUp(Player p)
+	static string SignUp(Player p, string name = null)
 	{
-		string name = "p" + Guid.NewGuid().ToString("N").Substring(0, 10);
+		name = name ?? "p" + Guid.NewGuid().ToString("N").Substring(0, 10);
 		Open(p).Click("Email").Type(0, name + "@x.com").Type(1, "pw").Click("Log in");
 		Assert.True(Host.RunUntil(() => p.Shows("Choose your nickname"), 10f), p.Screen);
 		p.Type(0, name).Click("OK").Wait(1);
@@ -56,10 +56,15 @@ public class ChallengeTests : IDisposable
 	[Fact]
 	public void FriendSearchAndList()
 	{
-		Player a = new Player(Server.Url), b = new Player(Server.Url);
-		string nb = SignUp(b);
+		Player a = new Player(Server.Url), b = new Player(Server.Url), c = new Player(Server.Url);
+		string tag = "Rock+" + Guid.NewGuid().ToString("N").Substring(0, 6), nb = SignUp(b, tag + "b");
+		SignUp(c, tag + "c");
 		SignUp(a);
-		a.Click("New online battle").Type(0, nb.Substring(0, 8)).Wait(4).Click(nb).Wait(1);
+		a.Click("New online battle").Type(0, tag).Wait(4);
+		// The search field sits below the title, and the first of two names found is the one chosen.
+		Assert.True(Host.Controls.Single(x => x.Kind == "TextField").Rect.y >= a.Control("Choose your opponent", "Box").Rect.yMax, a.Screen);
+		a.Click(nb).Wait(1);
+		Assert.Equal(nb, a.Menu.myEnemyName);
 		Assert.True(a.Shows("Choose your army"), a.Screen);
 		a.Click("Back").Click("Friends").Wait(1);
 		a.Click(nb).Wait(1);

@@ -138,6 +138,11 @@ public class HubTests : IDisposable
 		SPFacebook.LikedPages.Add(hub.customPlayerPrefs.likedUsPageId);
 		Assert.Contains("True", Log(() => hub.FacebookLikePage(me)));
 
+		// Signed in to Facebook while the game's server can't be reached: the loading ends.
+		hub.FacebookLogin(me);
+		Host.RunSeconds(0.5f);
+		Assert.False(hub.nkagn.isLoading);
+
 		hub.FacebookFriendsList(me, 2);
 		Host.RunSeconds(0.1f);
 		Texture2D[] avatars = (Texture2D[])typeof(SystemaScript).GetField("testAvatars", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(hub);
@@ -168,6 +173,8 @@ public class HubTests : IDisposable
 		Assert.Empty(SPFacebook.Posts);
 		Assert.Contains("Failed for reson: OnFriendDataLoadFailed", Log(() => hub.FacebookFriendsList(me, 2)));
 		Assert.Contains("Failed for reson: OnSubmitScoreRequestComplete", Log(() => hub.FacebookSubmitPlayerScore(me, 1)));
+		Assert.Contains("Failed for reson: OnUserDataLoadFailed", Log(() => hub.FacebookLogin(me)));
+		Assert.False(hub.nkagn.isLoading);
 	}
 
 	[Fact]
@@ -191,6 +198,13 @@ public class HubTests : IDisposable
 		Assert.Equal("en", lang.lang);
 		string[] log = Log(() => Assert.Equal("", lang.Translate("nokey")));
 		Assert.Contains(log, l => l.EndsWith("nokey"));
+		// Polish and Estonian, with no file of their own, don't take Portuguese or Spanish.
+		var all = (Dictionary<string, SimpleJSON.JSONNode>)typeof(LanguageController).GetField("allTranslation", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(lang);
+		all["pt"] = all["es"] = all["it"];
+		Host.SystemLanguage = SystemLanguage.Polish;
+		Assert.Equal("en", lang.SetLanguage());
+		Host.SystemLanguage = SystemLanguage.Estonian;
+		Assert.Equal("en", lang.SetLanguage());
 	}
 
 	[Fact]

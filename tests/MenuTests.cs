@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using DarkTonic.MasterAudio;
 using UnityEngine;
@@ -36,6 +37,11 @@ public class MenuTests
 		Player p = new Player().Open();
 		p.Hub.ppScript.SetString("armyUnlocked", "1.1.1.0.0.0.0.0.0.0");
 		p.Open().Click("Guest");
+		// The side screen moves a king; back on the army screen every king stands where it stood.
+		Func<Vector3[]> kings = () => Host.AllObjects.Where(o => o.transform.parent != null && o.transform.parent.name == "AllKings").Select(o => o.transform.position).ToArray();
+		Vector3[] before = kings();
+		p.Click("Next").Click("Back");
+		Assert.Equal(before, kings());
 		ClickBlank("Button", 0);
 		Assert.True(p.Shows("Choose your army\nUndead"), p.Screen);
 		p.Click("Next");

@@ -59,6 +59,9 @@ public class ScriptTests
 		Assert.True(a != new UniWebViewEdgeInsets(1, 2, 3, 5));
 		Assert.True(a != new UniWebViewEdgeInsets(4, 3, 2, 1));
 		Assert.False(a.Equals(null));
+		UniWebViewEdgeInsets none = null;
+		Assert.True(none == null);
+		Assert.True(none != a);
 		Assert.False(UniWebViewHelper.RunningOnRetinaIOS());
 	}
 

@@ -116,7 +116,7 @@ public class AllAndMore : MonoBehaviour {
 					
 					newBulk = string.Join(",", msgOld);
 					
-					if (newBulk.Length > 0) {
+					if (newBulk.Trim(',').Length > 0) {
 						yield return StartCoroutine(sys.nkagn.DeleteBulkMessages(newBulk));
 					}
 					
@@ -280,9 +280,8 @@ public class AllAndMore : MonoBehaviour {
 					else {
 						UnityEngine.Debug.LogError("Attenzioe hai creato una singolarità aprimi prima di creare dannia al DB");
 					}
-					tempNetworkTitle[2] = g.statusMsg;
-					// Only the status part is replaced; the other three parts of the stored title
-					// keep their places.
+					// Only the status part of an unread title is replaced; the other three parts of
+					// the stored title keep their places.
 					string tempDefTitle = tempNetworkTitle[0] + "_" + tempNetworkTitle[1]+  "_" + tempNetworkTitle[2] + "_" + tempNetworkTitle[3];
 					yield return StartCoroutine(sys.nkagn.UpdateMessage(init.networkID,
 					                                                    init.networkFrom,

@@ -355,7 +355,7 @@ public class BoardAnimations : MonoBehaviour {
 		BInit.movingObject.transform.position = BInit.PiecePosition(destRook);
 		ChangeName(rook, destRook);
 		
-		particleSelectedObject.transform.particleSystem.Stop();
+		if (tmpPart != null) tmpPart.particleSystem.Stop();
 		DestroyPossible();
 		
 		GameObject par = Instantiate(particlePromote, BInit.PiecePosition(destRook), Quaternion.identity) as GameObject;

@@ -225,10 +225,8 @@ public class BoardCamera : MonoBehaviour
             if (BAnim.pippoKill)
             {
                 tempCameraSide2.transform.position = Vector3.Lerp(tempCameraSide2.transform.position, BInit.posCameraKill, 2 * Time.deltaTime);
-                // Both branches blend from the side camera's field of view, not tempCameraSide2's
-                // own, so while the top camera drives this, its zoom follows the side camera's
-                // value.
-                tempCameraSide2.camera.fieldOfView = Mathf.Lerp(BInit.tempCameraSide.camera.fieldOfView, BInit.zoomMaxAtt, 2 * Time.deltaTime);
+                // Both branches blend from the eased camera's own field of view.
+                tempCameraSide2.camera.fieldOfView = Mathf.Lerp(tempCameraSide2.camera.fieldOfView, BInit.zoomMaxAtt, 2 * Time.deltaTime);
                 // Runs only on the first capture frame while both cameras are on. It hides the top
                 // view and controls and narrows the side view to the middle 70% of the screen's
                 // height.
@@ -241,7 +239,7 @@ public class BoardCamera : MonoBehaviour
             }
             else
             {
-                tempCameraSide2.camera.fieldOfView = Mathf.Lerp(BInit.tempCameraSide.camera.fieldOfView, BInit.zoomMax, 2 * Time.deltaTime);
+                tempCameraSide2.camera.fieldOfView = Mathf.Lerp(tempCameraSide2.camera.fieldOfView, BInit.zoomMax, 2 * Time.deltaTime);
             }
         }
         else if (!pinchToZoom)
@@ -249,7 +247,7 @@ public class BoardCamera : MonoBehaviour
             // Only runs when no move is animating and no pinch is active, so an ongoing pinch
             // keeps its focus point instead of being pulled back to the default look-at.
             lightLookAt.position = Vector3.Lerp(lightLookAt.position, lookAtCam, Time.deltaTime);
-            tempCameraSide2.camera.fieldOfView = Mathf.Lerp(BInit.tempCameraSide.camera.fieldOfView, BInit.zoomMin, 2 * Time.deltaTime);
+            tempCameraSide2.camera.fieldOfView = Mathf.Lerp(tempCameraSide2.camera.fieldOfView, BInit.zoomMin, 2 * Time.deltaTime);
             //change back position of a camera on rotate
             if (BInit.tempCameraSide.camera.enabled)
             {

@@ -14,6 +14,7 @@ public class BoardMovePieces : MonoBehaviour
 	private float timeTouching;
 	public GameObject draggedPieceByTouch;
 	private bool enableDragging;
+	private bool soundWinFired;
 	
 	private void Awake()
 	{
@@ -28,6 +29,7 @@ public class BoardMovePieces : MonoBehaviour
 	private void OnEnable()
 	{
 		draggedPieceByTouch = null;
+		soundWinFired = false;
 		systema = guiChess.sysMain;
 	}//OnEnable
 
@@ -55,9 +57,10 @@ public class BoardMovePieces : MonoBehaviour
 					}
 				}//end moving
 			}//end waitanimation
-		}else //if gameOver
+		}else if (!soundWinFired) //if gameOver: once, for a mate of the opponent
 		{
-			if (guiChess.boolSound)
+			soundWinFired = true;
+			if (guiChess.boolSound && C0.c0_D_is_mate_to_king(BInit.initialSelectedSide == 1 ? "b" : "w"))
 				MasterAudio.FireCustomEvent("SoundWin");
 		}
 

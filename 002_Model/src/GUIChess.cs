@@ -344,8 +344,8 @@ public class GUIChess : MonoBehaviour
 			
 			// Marks the first texture of each pair (i = 0, 2, 4…) and records one camera target
 			// per pair. With the starting values, i = 0 gives target (999, 1001.9, 900) and king
-			// (1000.5, 1000, 1000). i = 1 gives king (997.5, 1000, 1100), and offset1 then becomes
-			// 1100.5 for the next pair.
+			// (1000.5, 1000, 1000). i = 1 gives king (997.5, 1000, 1000), and offset1 then becomes
+			// 1100.5 for the next pair. All kings stand at z 1000, where state 30 puts them back.
 			if(i == len)
 			{
 				len += 2;			
@@ -361,8 +361,6 @@ public class GUIChess : MonoBehaviour
 			
 			g.transform.eulerAngles = new Vector3(0, 180, 0);
 			g.name = arrayArmy[i].name.Substring(1) + typeOfSpecies;
-			// Each king moves 100 units further along z, so no two kings share a spot.
-			height += 100f;
 		}
 		
 		cameArmy.transform.position = kingsTarget[indexSpecies];
@@ -493,7 +491,7 @@ public class GUIChess : MonoBehaviour
 
 			if(!magn)
 			{
-				selCamSide.transform.position = Vector3.MoveTowards(cameraSide.transform.position, targetCamAnd[indexTargetCamAnd].position, 40 * Time.deltaTime);
+				selCamSide.transform.position = Vector3.MoveTowards(selCamSide.transform.position, targetCamAnd[indexTargetCamAnd].position, 40 * Time.deltaTime);
 				selCamSide.transform.LookAt(targetCamera[indexTargetCam].position);
 			}
 		}
@@ -1260,20 +1258,18 @@ public class GUIChess : MonoBehaviour
 							if(boolSound)
 								MasterAudio.FireCustomEvent("ClickOK");
 							
-							// p becomes true if the chosen name differs from at least one pending
-							// match, even when a popup was also shown for another entry.
+							// p becomes true only if the chosen name matches no pending challenge;
+							// a match shows the popup instead.
 							if(afi > 0 || uf > 0)
 							{
+								p = true;
 								for(int j = 0; j < afi; j++)
 								{
 									if(sysMain.nkagn.friendsSuggest[i,1].ToString() == sysMain.nkagn.msgTo[j, 8].ToString())
 									{
 										popGUI.msg2Show.text =  sysMain.langScript.Translate("enemyalreadychallenged") + sysMain.nkagn.msgTo[j, 8].ToString() + "\n" + sysMain.langScript.Translate("waitAnswerFrom");
 										popGUI.Set(pop.empty);
-									}
-									else
-									{
-										p = true;
+										p = false;
 									}
 								}
 								
@@ -1283,10 +1279,7 @@ public class GUIChess : MonoBehaviour
 									{
 										popGUI.msg2Show.text =  sysMain.langScript.Translate("enemyalreadychallenged") + sysMain.nkagn.msgFrom[j, 8].ToString() + "\n" + sysMain.langScript.Translate("waitAnswerFrom");
 										popGUI.Set(pop.empty);										
-									}
-									else
-									{
-										p = true;
+										p = false;
 									}
 								}
 							}
@@ -1305,6 +1298,8 @@ public class GUIChess : MonoBehaviour
 							myEnemyName = sysMain.nkagn.friendsSuggest[i,1].ToString();
 							
 							StartCoroutine(allAndMore.Set(10));
+							// Only the clicked row starts a challenge.
+							p = false;
 						}		
 					}
 				}

@@ -50,7 +50,12 @@ public class LanguageController : MonoBehaviour
 					lang = "es";
 					break;
 				case "po":
-					lang = "pt";
+					// Polish shares its first two letters with Portuguese.
+					lang = Application.systemLanguage == SystemLanguage.Polish ? "pl" : "pt";
+					break;
+				case "es":
+					// Only Estonian starts with "es"; Spanish is "sp".
+					lang = "et";
 					break;
 				}
 			}

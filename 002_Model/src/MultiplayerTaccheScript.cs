@@ -33,8 +33,8 @@ public class MultiplayerTaccheScript : MonoBehaviour {
 
 	public void CheckForUpdatedRecharge()
 	{
-		// TimeSetup must run first because it reads serverTime[1] and mplast_update and rewrites
-		// unixTimeRiporto.
+		// TimeSetup must run first because it reads serverTime[1] and mplast_update into the two
+		// times the refill compares.
 		if(nkagn.mplast_update != "0000-00-00 00:00:00") TimeSetup();
 		// One coroutine per key; only the last key gets dasave true, so the save request goes out
 		// once per check.
@@ -77,9 +77,10 @@ public class MultiplayerTaccheScript : MonoBehaviour {
 			double diff = unixTimeDaServer.Subtract(unixTimeUser).TotalSeconds;
 			float secondsToWait = timeToRefillOne;
 			
-			// Only refills when below the cap and at least one full interval has passed; e.g. 150
-			// s elapsed with 60 s per bar gives division 2.
-			if(tacchedapp < maxTacche && diff+unixTimeRiporto > secondsToWait)
+			// Only the saving coroutine refills the shared bars, once per check, and only when below
+			// the cap and at least one full interval has passed; e.g. 150 s elapsed with 60 s per
+			// bar gives division 2.
+			if(salva && tacchedapp < maxTacche && diff+unixTimeRiporto > secondsToWait)
 			{
 				int division = Mathf.FloorToInt((float)(diff+unixTimeRiporto) / secondsToWait);
 				for(int i = 0; i < division; i++)
@@ -90,6 +91,9 @@ public class MultiplayerTaccheScript : MonoBehaviour {
 						FillOneBar(tacchedapp);
 					}
 				}
+				// The remainder carries leftover seconds past the saved update to the next check;
+				// e.g. 130 s elapsed plus 20 carried, modulo 60, leaves 30.
+				unixTimeRiporto = (int)((diff+unixTimeRiporto)%secondsToWait);
 				if(tacchedapp == maxTacche)
 				{
 					unixTimeRiporto = 0;
@@ -118,11 +122,6 @@ public class MultiplayerTaccheScript : MonoBehaviour {
 		unixTimeUser = convertita.Subtract(new DateTime(1970,1,1));
 		DateTime serverTime = Convert.ToDateTime(nkagn.serverTime[1]);
 		unixTimeDaServer = serverTime.Subtract(new DateTime(1970,1,1));
-		double diffServerTime_Server = unixTimeDaServer.Subtract(unixTimeUser).TotalSeconds;
-		// The remainder carries leftover seconds to the next check; e.g. 130 s elapsed plus 20
-		// carried, modulo 60, leaves 30.
-		double newFlow = (diffServerTime_Server+unixTimeRiporto)%timeToRefillOne;
-		unixTimeRiporto = (int)newFlow;
 	}
 
 			

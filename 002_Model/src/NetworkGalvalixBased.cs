@@ -11,7 +11,7 @@ using SimpleJSON;
 public class NetworkGalvalixBased : MonoBehaviour
 {
     public bool debug = true;
-    public string daUrl = "http://api.example/";
+    public string daUrl = "https://api.example/";
     public bool isConnected, isLoading;
     public string[] serverTime;
 
@@ -57,8 +57,8 @@ public class NetworkGalvalixBased : MonoBehaviour
         int cooo = 0;
         // Polls every 0.5 s for at most 11 checks, about 5.5 s.
         while (wwwcheck.isDone == false && cooo <= 10){if(debug){Debug.Log(cooo);}yield return new WaitForSeconds(0.5f);cooo++;}
-        // The connection state is only set when the loop ends within 5 checks; a slower reply
-        // leaves isConnected unchanged.
+        // A reply within 5 checks sets the connection state; a slower reply, or none, counts as
+        // offline.
         if (cooo < 5)
         {
             yield return wwwcheck;
@@ -69,6 +69,9 @@ public class NetworkGalvalixBased : MonoBehaviour
             else {
                 this.isConnected = true; 
             }
+        }
+        else {
+            this.isConnected = false;
         }
     }
 
@@ -449,8 +452,8 @@ public class NetworkGalvalixBased : MonoBehaviour
     {
         isLoading = true;
 
-        // The name goes into the query string as it is, with no escaping.
-        string url = daUrl + "web/msg/friendsearch?friend_name=" + name;
+        // The name is escaped, so its reserved characters stay part of the value.
+        string url = daUrl + "web/msg/friendsearch?friend_name=" + WWW.EscapeURL(name);
         WWW syncload = new WWW(url);
         yield return syncload;
         if (syncload != null && string.IsNullOrEmpty(syncload.error))
@@ -582,8 +585,7 @@ public class NetworkGalvalixBased : MonoBehaviour
     }
 
 	/// <summary>
-	/// The only call here that skips the error check, so it parses the response text even after a
-	/// failed request.
+	/// A failed request leaves mplast_update as it was.
 	/// </summary>
 	public IEnumerator MultiplayerFromDB(bool write = false)
 	{
@@ -601,12 +603,18 @@ public class NetworkGalvalixBased : MonoBehaviour
         yield return downloader;
 
         Debug.Log(downloader.text);
+        if (downloader == null || !string.IsNullOrEmpty(downloader.error))
+        {
+            this.isConnected = false;
+            yield break;
+        }
 
         var ajaxparse = JSON.Parse(downloader.text);
 
         // TimeSetup converts this value to a DateTime, and LeggoAggiornoTacche treats "0000-00-00
-        // 00:00:00" as never updated.
-        this.mplast_update=(string)ajaxparse["last_update"];
+        // 00:00:00" as never updated. An error reply has none.
+        if (ajaxparse["status"].ToString() == "\"ok\"")
+            this.mplast_update=(string)ajaxparse["last_update"];
 
         if(debug){
             Debug.Log((string)ajaxparse["notifications"]["type"]+","+

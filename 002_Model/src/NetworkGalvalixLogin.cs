@@ -32,7 +32,7 @@ public class NetworkGalvalixLogin : MonoBehaviour {
 	public bool retrievePwd_ok = false;
 	
 	public bool debug = true;
-	public string daUrl = "http://gamenetwork.example/";
+	public string daUrl = "https://gamenetwork.example/";
 	
 	public CurrentUser currentUser;
 	
@@ -60,13 +60,14 @@ public class NetworkGalvalixLogin : MonoBehaviour {
 		currentUser.password = info[2];
 		currentUser.social = info[3];
 		currentUser.avatar = info[4];
-		currentUser.udid = System.Guid.NewGuid().ToString();
+		// The device keeps the udid saved at its last login; a new one is made only when none is saved.
+		currentUser.udid = ppScript.GetString("player_udid") != string.Empty ? ppScript.GetString("player_udid") : System.Guid.NewGuid().ToString();
 	}
 	
 	public IEnumerator Login() {
 		
 		yield return StartCoroutine(nkagn.CheckConnection());
-		if(!nkagn.isConnected) yield break;
+		if(!nkagn.isConnected) { nkagn.isLoading = false; yield break; }
 		
 		nkagn.isLoading = true;
 		string url = daUrl + "web/newlogin";
@@ -97,7 +98,8 @@ public class NetworkGalvalixLogin : MonoBehaviour {
 				WWWForm syncedown = FormMaker();
 				WWW syncloadedown = new WWW(urlsync, syncedown);
 				yield return syncloadedown;
-				JSONNode ajaxsyncDown = JSON.Parse(syncloadedown.text);
+				// A failed download leaves the prefs as they are.
+				JSONNode ajaxsyncDown = string.IsNullOrEmpty(syncloadedown.error) ? JSON.Parse(syncloadedown.text) : new JSONClass();
 				if(debug)
 					Debug.LogError(ajaxsyncDown);
 				// setto le prefs
@@ -178,6 +180,7 @@ public class NetworkGalvalixLogin : MonoBehaviour {
 		} else {
 			nkagn.isConnected = false;
 		}
+		nkagn.isLoading = false;
 	}
 	
 	public void Logout() {
@@ -216,11 +219,13 @@ public class NetworkGalvalixLogin : MonoBehaviour {
 		WWW download = new WWW(daUrl+"/web/changeavatar", form);
 		yield return download;
 		
-		JSONNode ajaxsync = JSON.Parse (download.text);
-		if (ajaxsync ["status"].ToString () == "\"ok\"") {
-			ppScript.SetString("player_avatar",newAvatar, true);
+		if (download != null && string.IsNullOrEmpty (download.error)) {
+			JSONNode ajaxsync = JSON.Parse (download.text);
+			if (ajaxsync ["status"].ToString () == "\"ok\"") {
+				ppScript.SetString("player_avatar",newAvatar, true);
+			}
+			if(debug) Debug.Log(ajaxsync ["status"]);
 		}
-		if(debug) Debug.Log(ajaxsync ["status"]);
 		
 		Debug.Log("CHECKARE QUESTO!");
 		nkagn.isLoading = false;

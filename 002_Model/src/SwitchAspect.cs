@@ -231,6 +231,7 @@ public class SwitchAspect : MonoBehaviour {
 			g.buttonLogin = new Rect(g.buttonSignBack.xMax, g.passFieldLogin.yMax + mainMarginH*2, btWidth, mainButtonHeight);
 
 			
+			g.chSTBox = new Rect(mainWidth, g.mainRectBox.yMax+mainMarginH, mainButtonWidth, mainButtonHeight*0.8f);
 			g.rectSuggestF = new Rect(mainWidth, g.chSTBox.yMax+mainMarginH, mainButtonWidth, mainButtonHeight);
 			g.chSTButton = new Rect(mainWidth, g.chSTBox.yMax+mainMarginH, mainButtonWidth, mainButtonHeight);
 			g.rectMyFriend = new Rect(mainWidth, g.chSTButton.yMax+mainMarginH, mainButtonWidth, mainButtonHeight);
@@ -240,7 +241,7 @@ public class SwitchAspect : MonoBehaviour {
 
 			g.rectPlayNew = new Rect(mainWidth, g.rectResumeBox.yMax+mainMarginH, mainButtonWidth, mainButtonHeight);
 			g.rectResume = new Rect(mainWidth, g.rectPlayNew.yMax+mainMarginH, mainButtonWidth, mainButtonHeight);
-			g.rectBackResume = new Rect(mainWidth+mainMarginH*5, g.rectPlayNew.yMax + mainMarginH, perWindowHeight*30, mainButtonHeight);
+			g.rectBackResume = new Rect(mainWidth+mainMarginH*5, g.rectResume.yMax + mainMarginH, perWindowHeight*30, mainButtonHeight);
 
 			break;
 

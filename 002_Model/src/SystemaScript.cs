@@ -356,6 +356,8 @@ public class SystemaScript : MonoBehaviour
 	public void FacebookFailure(string reason)
 	{
 		Debug.Log("Failed for reson: "+reason);
+		// Clears the loading flag FacebookLogin raised, as PopGUI does for its own failures.
+		nkagn.isLoading = false;
 	}
 
 	public void FacebookLoginSuccess(string[] result)

@@ -55,15 +55,16 @@ public class UniWebViewEdgeInsets {
 	}
 	
 	/// <summary>
-	/// Both operators defer to Equals and compare all four edges rather than references.
+	/// Both operators defer to Equals and compare all four edges rather than references; null
+	/// equals only null.
 	/// </summary>
 	public static bool operator == (UniWebViewEdgeInsets inset1, UniWebViewEdgeInsets inset2) {
 		
-		return inset1.Equals(inset2);
+		return object.Equals(inset1, inset2);
 	}
 	
 	public static bool operator != (UniWebViewEdgeInsets inset1, UniWebViewEdgeInsets inset2) {
 		
-		return !inset1.Equals(inset2);
+		return !object.Equals(inset1, inset2);
 	}
 }

@@ -36,6 +36,11 @@ public class VideoRecording : MonoBehaviour {
 		}
 	}
 	
+	void OnDestroy () {
+		Everyplay.ReadyForRecording -= OnReadyForRecording;
+		Everyplay.UploadDidComplete -= OnUploadDidComplete;
+	}
+	
 	public void VideoStart(GameObject caller)
 	{
 		// The caller is stored even when not ready, so upload completion goes to the last caller

@@ -17,6 +17,9 @@ namespace UnityEngine
 		public WWW(string url) { Load(url, null); }
 		public WWW(string url, WWWForm form) { Load(url, form.data); }
 
+		// Url-encodes a value for a query string (a space as '+').
+		public static string EscapeURL(string s) { return WebUtility.UrlEncode(s); }
+
 		// GET, or POST of url-encoded form data; an HTTP error status gives e.g. "404 Not Found" with the body kept.
 		void Load(string address, byte[] postData)
 		{
