@@ -58,7 +58,7 @@ public class ChallengeTests : IDisposable
 	{
 		Player a = new Player(Server.Url), b = new Player(Server.Url), c = new Player(Server.Url);
 		string tag = "Rock+" + Guid.NewGuid().ToString("N").Substring(0, 6), nb = SignUp(b, tag + "b");
-		SignUp(c, tag + "c");
+		string nc = SignUp(c, tag + "cc");
 		SignUp(a);
 		a.Click("New online battle").Type(0, tag).Wait(4);
 		// The search field sits below the title, and the first of two names found is the one chosen.
@@ -70,6 +70,13 @@ public class ChallengeTests : IDisposable
 		a.Click(nb).Wait(1);
 		Assert.Equal(nb, a.Menu.myEnemyName);
 		Assert.True(a.Shows("Choose your army"), a.Screen);
+		// With open challenges to both, picking one of them again only tells so.
+		a.Click("Home").Wait(1);
+		Challenge(a, nb, false);
+		a.Click("OK").Wait(1).Click("New online battle").Type(0, nc).Wait(4).Click(nc).Click("Next").Click("Next").Click("Play").Click("OK").Wait(1);
+		a.Click("New online battle").Type(0, tag).Wait(4).Click(nb).Wait(1);
+		Assert.Equal("You already have a match with " + nb, a.Popup.popupMsg.text.Split('\n')[0]);
+		Assert.False(a.Shows("Choose your army"), a.Screen);
 	}
 
 	[Fact]
