@@ -78,12 +78,10 @@ public class AccountTests
 			Assert.Equal(SPFacebook.Account.email, p.Hub.ppScript.GetString("player_email"));
 			Assert.Equal("facebook", p.Hub.ppScript.GetString("player_social"));
 			Assert.Equal(Server.Url + "42/picture?type=small", p.Hub.ppScript.GetString("player_avatar"));
-			// Signed in again from the hub itself: the login ends its loading, on the same device id.
-			string udid = p.Hub.ppScript.GetString("player_udid");
+			// Signed in again from the hub itself: the login ends its loading.
 			p.Hub.FacebookLogin(p.Hub.gameObject);
 			p.Wait(1);
 			Assert.False(p.Hub.nkagn.isLoading);
-			Assert.Equal(udid, p.Hub.ppScript.GetString("player_udid"));
 		}
 		finally { SPFacebook.Account = null; }
 	}

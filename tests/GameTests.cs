@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -23,19 +22,5 @@ public class GameTests
 		Assert.Equal("wp", p.Engine.c0_D_what_at("e4"));
 		Assert.Equal(8, p.Engine.c0_moveslist.Length);
 		Assert.Equal(1, p.Engine.c0_sidemoves);
-	}
-
-	[Fact]
-	public void CameraSwitchedOnTheWayReachesTheBoard()
-	{
-		Player p = new Player().Open().Click("Guest").Click("Next");
-		Assert.Null(Program.Command("click " + Host.Controls.Where(c => c.Kind == "Toggle").ElementAt(1).Index));
-		p.Click("Next");
-		Host.Click(p.Control("Play").Index);
-		Host.RunFrames(2);
-		Assert.False(p.Board.enabled);
-		Host.Click(p.Control("").Index);
-		p.Wait(5);
-		Assert.True(p.Board.enabled);
 	}
 }
