@@ -29,11 +29,11 @@ public class AllAndMore : MonoBehaviour {
 		yield return new WaitForSeconds(0.1f);
 		
 		//Connection
-		yield return StartCoroutine(sys.nkagn.CheckConnection());
+		yield return StartCoroutine(sys.networkScript.CheckConnection());
 		
 		// Everything below needs a connection, and lastIntCoroutine is recorded only when one
 		// exists.
-		if (sys.nkagn.isConnected) {
+		if (sys.networkScript.isConnected) {
 			if (g.msgSendTo != string.Empty) {
 				UnityEngine.Debug.LogWarning("VER 1.1 : Messaggio in attesa di invio");
 			}
@@ -65,9 +65,9 @@ public class AllAndMore : MonoBehaviour {
 			#region set 1
 			//================================= Get a List of aviable friends =======================================
 			else if (situa == 1) {
-				yield return StartCoroutine(sys.nkagn.FriendsRandom());
-				g.friendRandom[0] = sys.nkagn.friendRandom[0];
-				g.friendRandom[1] = sys.nkagn.friendRandom[1];
+				yield return StartCoroutine(sys.networkScript.FriendsRandom());
+				g.friendRandom[0] = sys.networkScript.friendRandom[0];
+				g.friendRandom[1] = sys.networkScript.friendRandom[1];
 				g.myEnemyID = g.friendRandom[0];
 				g.myEnemyName = g.friendRandom[1];
 			}
@@ -83,32 +83,32 @@ public class AllAndMore : MonoBehaviour {
 				if (!deleteOldMsg) {
 					deleteOldMsg = true;
 					string newBulk = string.Empty;
-					yield return StartCoroutine(sys.nkagn.ReadMessages("1", 10));
+					yield return StartCoroutine(sys.networkScript.ReadMessages("1", 10));
 					
 					// Length of a two-dimensional array counts every cell, so dividing by 10 gives
 					// the message count only while each message row holds 10 fields.
-					string[] msgOld = new string[(sys.nkagn.msgTo.Length / 10) + (sys.nkagn.msgFrom.Length / 10)];
+					string[] msgOld = new string[(sys.networkScript.msgTo.Length / 10) + (sys.networkScript.msgFrom.Length / 10)];
 					
 					int i = 0;
-					while (i < sys.nkagn.msgTo.Length / 10) {
+					while (i < sys.networkScript.msgTo.Length / 10) {
 						// Titles are split on '_' and need at least four parts. Part 2 is the
 						// status code, and part 3 is LETTO once the message has been read.
-						string[] stsTo = (sys.nkagn.msgTo[i, 1]).Split('_');
+						string[] stsTo = (sys.networkScript.msgTo[i, 1]).Split('_');
 						
 						// Slots for messages not yet marked LETTO stay null and join as empty
 						// strings.
 						if (stsTo[3] == "LETTO") {
-							msgOld[i] = sys.nkagn.msgTo[i, 0];
+							msgOld[i] = sys.networkScript.msgTo[i, 0];
 						}
 						i++;
 					}
 					i = 0;
-					while (i < sys.nkagn.msgFrom.Length / 10) {
-						string[] stsFrom = (sys.nkagn.msgFrom[i, 1]).Split('_');
+					while (i < sys.networkScript.msgFrom.Length / 10) {
+						string[] stsFrom = (sys.networkScript.msgFrom[i, 1]).Split('_');
 						
 						
 						if (stsFrom[3] == "LETTO") {
-							msgOld[i + sys.nkagn.msgTo.Length / 10] = sys.nkagn.msgFrom[i, 0];
+							msgOld[i + sys.networkScript.msgTo.Length / 10] = sys.networkScript.msgFrom[i, 0];
 						}
 						
 						i++;
@@ -117,21 +117,21 @@ public class AllAndMore : MonoBehaviour {
 					newBulk = string.Join(",", msgOld);
 					
 					if (newBulk.Trim(',').Length > 0) {
-						yield return StartCoroutine(sys.nkagn.DeleteBulkMessages(newBulk));
+						yield return StartCoroutine(sys.networkScript.DeleteBulkMessages(newBulk));
 					}
 					
 				}
 				
 				//READ MESSAGES
-				yield return StartCoroutine(sys.nkagn.ReadMessages("1", 0));
+				yield return StartCoroutine(sys.networkScript.ReadMessages("1", 0));
 				// All counters are rebuilt from scratch on every read.
 				g.countWin = g.countPate = g.countLose = g.afi = g.uf = g.afiuf = 0;
 				
 				
 				//First Haul
 				int ii = 0;
-				while (ii < sys.nkagn.msgTo.Length / 10) {
-					string[] tempTitleTo = (sys.nkagn.msgTo[ii, 1]).Split('_');
+				while (ii < sys.networkScript.msgTo.Length / 10) {
+					string[] tempTitleTo = (sys.networkScript.msgTo[ii, 1]).Split('_');
 					// Status "1" counts as an open challenge in afi. "2", "3" and "4" count as
 					// loss, win and draw.
 					if (tempTitleTo[2] == "1") {
@@ -153,10 +153,10 @@ public class AllAndMore : MonoBehaviour {
 						string newTitle = tempTitleTo[0] + "_" + tempTitleTo[1]+  "_" + tempTitleTo[2] + "_LETTO";
 						// A null fifth field is replaced with an empty string before the message
 						// is sent back.
-						if (string.IsNullOrEmpty(sys.nkagn.msgTo[ii, 5])) {
-							sys.nkagn.msgTo[ii, 5] = string.Empty;
+						if (string.IsNullOrEmpty(sys.networkScript.msgTo[ii, 5])) {
+							sys.networkScript.msgTo[ii, 5] = string.Empty;
 						}
-						yield return StartCoroutine(sys.nkagn.UpdateMessage(sys.nkagn.msgTo[ii, 0], sys.nkagn.msgTo[ii, 4], sys.nkagn.msgTo[ii, 3], sys.nkagn.msgTo[ii, 5], newTitle, "1"));
+						yield return StartCoroutine(sys.networkScript.UpdateMessage(sys.networkScript.msgTo[ii, 0], sys.networkScript.msgTo[ii, 4], sys.networkScript.msgTo[ii, 3], sys.networkScript.msgTo[ii, 5], newTitle, "1"));
 						
 					} else if (tempTitleTo[3] == "LETTO") {
 						if (tempTitleTo[2] == "2") {
@@ -174,8 +174,8 @@ public class AllAndMore : MonoBehaviour {
 				
 				//Second Haul
 				int u = 0;
-				while (u < sys.nkagn.msgFrom.Length / 10) {
-					string[] tempTitleFrom = (sys.nkagn.msgFrom[u, 1]).Split('_');
+				while (u < sys.networkScript.msgFrom.Length / 10) {
+					string[] tempTitleFrom = (sys.networkScript.msgFrom[u, 1]).Split('_');
 					if (tempTitleFrom[2] == "1") {
 						g.uf++;
 					} else if (tempTitleFrom[2] == "2") {
@@ -205,7 +205,7 @@ public class AllAndMore : MonoBehaviour {
 				
 				// New challenge title: first part VUOTO, second part our ID with ":B:" and the
 				// army letter, status 1.
-				yield return StartCoroutine(sys.nkagn.CreateMessage(g.myEnemyID,
+				yield return StartCoroutine(sys.networkScript.CreateMessage(g.myEnemyID,
 				                                                    string.Empty,
 				                                                    "VUOTO_" + g.myID + ":B:" + selArmy + "_1_NULLO",
 				                                                    "1"
@@ -216,9 +216,9 @@ public class AllAndMore : MonoBehaviour {
 			#region VM 2 set 5
 			//================================= Search Friend =========================================================
 			else if (situa == 5) {
-				yield return StartCoroutine(sys.nkagn.FriendsSuggest(g.findFriend));
+				yield return StartCoroutine(sys.networkScript.FriendsSuggest(g.findFriend));
 				// One suggestion row height is added per three entries of friendsSuggest.
-				g.scrollRectChSelect.height = g.rectSuggestF.height * (sys.nkagn.friendsSuggest).Length / 3f + g.chSTBox.height
+				g.scrollRectChSelect.height = g.rectSuggestF.height * (sys.networkScript.friendsSuggest).Length / 3f + g.chSTBox.height
 					+ g.chSTButton.height + g.rectMyFriend.height + g.chSTButtonBack.height + switchAsp.mainMarginH * 15;
 			}
 			#endregion
@@ -232,8 +232,8 @@ public class AllAndMore : MonoBehaviour {
 			#region VM 3 set 7 and set 8
 			//================================= List of friends =========================================================
 			else if (situa == 7) {
-				yield return StartCoroutine(sys.nkagn.FriendsList());
-				g.scrollRectFrList.height = g.boxNickName.height + g.chSTButtonBack.height + g.rectSuggestF.height * sys.nkagn.friendsList.Length / 4f + switchAsp.mainMarginH * 15;
+				yield return StartCoroutine(sys.networkScript.FriendsList());
+				g.scrollRectFrList.height = g.boxNickName.height + g.chSTButtonBack.height + g.rectSuggestF.height * sys.networkScript.friendsList.Length / 4f + switchAsp.mainMarginH * 15;
 			}
 			#endregion
 			#region set 8
@@ -245,14 +245,14 @@ public class AllAndMore : MonoBehaviour {
 			#region VM 1.1 set 9
 			//================================= Delete Message ========================================
 			else if (situa == 9) {
-				yield return StartCoroutine(sys.nkagn.DeleteMessage(g.idMsg));
+				yield return StartCoroutine(sys.networkScript.DeleteMessage(g.idMsg));
 				setPref.SetPP(4);
 			} 
 			#endregion
 			#region VM2 set 10
 			//================================= Add friend ============================================
 			else if (situa == 10) {
-				yield return StartCoroutine(sys.nkagn.FriendAdd (g.myEnemyID, "inApp", "1"));
+				yield return StartCoroutine(sys.networkScript.FriendAdd (g.myEnemyID, "inApp", "1"));
 			}
 			#endregion
 			#region VM 1.1 set 11
@@ -266,7 +266,7 @@ public class AllAndMore : MonoBehaviour {
 					// verifica il messaggio a cui stiamo rispondendo
 					
 					//possiamo creare un messaggio evitando nuches rompicapi
-					yield return StartCoroutine(sys.nkagn.CreateMessage(init.networkOponent,
+					yield return StartCoroutine(sys.networkScript.CreateMessage(init.networkOponent,
 					                                                    init.memStatusString,
 					                                                    g.myID + ":W:" + init.whiteArmy.Substring(1, 1) + "_VUOTO_1_NULLO",
 					                                                    "1"));
@@ -283,7 +283,7 @@ public class AllAndMore : MonoBehaviour {
 					// Only the status part of an unread title is replaced; the other three parts of
 					// the stored title keep their places.
 					string tempDefTitle = tempNetworkTitle[0] + "_" + tempNetworkTitle[1]+  "_" + tempNetworkTitle[2] + "_" + tempNetworkTitle[3];
-					yield return StartCoroutine(sys.nkagn.UpdateMessage(init.networkID,
+					yield return StartCoroutine(sys.networkScript.UpdateMessage(init.networkID,
 					                                                    init.networkFrom,
 					                                                    init.networkTo,
 					                                                    init.memStatusString,
@@ -321,7 +321,7 @@ public class AllAndMore : MonoBehaviour {
 		
 		// Reached on every path, connected or not, so loading always ends and statusMsg returns to
 		// "1".
-		sys.nkagn.isLoading = false;
+		sys.networkScript.isLoading = false;
 		g.statusMsg = "1";
 	}
 }

@@ -17,7 +17,7 @@ public class BoardInit : MonoBehaviour
 	public int initialSelectedSide = 1;		// the player's side: 1 white, -1 black
 	public string speciesW = "O";			// army letters (GUIChess.IntToLetter)
 	public string speciesB = "O";
-	public int idNetworkMsg;				// row of the answered challenge in nkagn.msgTo
+	public int idNetworkMsg;				// row of the answered challenge in networkScript.msgTo
 	// Status string: "<white army>;<black army>;<player's side W|B>;<from,to>;<from,to>;..." e.g.
 	// "O;U;W;e2,e4;e7,e5;". Empty until the first move. It is also a challenge's message body.
 	public string memStatusString = "";
@@ -185,7 +185,7 @@ public class BoardInit : MonoBehaviour
 	// Reads the answered message: ids, opponent, armies from the title, this player's id and army in a VUOTO slot.
 	private void ReadChallenge()
 	{
-		NetworkGalvalixBased nk = guiChess.sysMain.nkagn;
+		NetworkGalvalixBased nk = guiChess.sysMain.networkScript;
 		networkID = nk.msgTo[idNetworkMsg, 0];
 		networkFrom = networkOponent = nk.msgTo[idNetworkMsg, 3];
 		networkTo = nk.msgTo[idNetworkMsg, 4];

@@ -398,7 +398,7 @@ public class GUIChess : MonoBehaviour
 
 		// The army preview camera is rendered by hand, once per repaint and only while no network
 		// load is running.
-		if(Event.current.type == EventType.Repaint && cameArmyOn && !sysMain.nkagn.isLoading)
+		if(Event.current.type == EventType.Repaint && cameArmyOn && !sysMain.networkScript.isLoading)
 		{
 			cameArmy.Render();
 		}			
@@ -762,19 +762,19 @@ public class GUIChess : MonoBehaviour
                                 rectIconA.y = chButtonAnswer.y + mWindowRect.height * 0.01f;
                                 
 								GUI.Button(rectIconA, string.Empty, mSkinAND.customStyles[16]);
-                                if (GUI.Button(chButtonAnswer, sysMain.nkagn.msgTo[i, 8] + "\n" + sysMain.langScript.Translate("yourturn"), mSkinAND.textField))
+                                if (GUI.Button(chButtonAnswer, sysMain.networkScript.msgTo[i, 8] + "\n" + sysMain.langScript.Translate("yourturn"), mSkinAND.textField))
                                 {
 									if(boolSound)
 										MasterAudio.FireCustomEvent("ClickOK");
 									
-									myEnemyName = sysMain.nkagn.msgTo[i, 8].ToString();
-									idMsg = sysMain.nkagn.msgTo[i, 0];
+									myEnemyName = sysMain.networkScript.msgTo[i, 8].ToString();
+									idMsg = sysMain.networkScript.msgTo[i, 0];
                                     blackOrwhite.tipeOfGame = 1;
 									blackOrwhite.idNetworkMsg = i;
 									
 									// Field 1 of a message is split on '_' for army flags and win
 									// codes, and split on ':' to compare the first part with myID.
-									string[] flagArmy = sysMain.nkagn.msgTo[i, 1].Split('_');
+									string[] flagArmy = sysMain.networkScript.msgTo[i, 1].Split('_');
 									
 									// A "VUOTO" army slot means that side has no army yet. The
 									// player picks one on the army screen, and the flag decides
@@ -796,7 +796,7 @@ public class GUIChess : MonoBehaviour
 									
 		                            challenge = true;
 									
-		                            string[] split = sysMain.nkagn.msgTo[i, 1].Split(':');
+		                            string[] split = sysMain.networkScript.msgTo[i, 1].Split(':');
 
 		                            // Matching myID, or an empty white slot to fill, puts the local
 		                            // player on side 1 with camera target 0; otherwise side -1 with target 1.
@@ -823,7 +823,7 @@ public class GUIChess : MonoBehaviour
                                 rectIconD.y = chButtonQuestion.y + mWindowRect.height * 0.01f;
                                 
 								GUI.Button(rectIconD, string.Empty, mSkinAND.customStyles[17]);
-                                if (GUI.Button(chButtonQuestion, sysMain.nkagn.msgFrom[i, 8] + "\n" + sysMain.langScript.Translate("enemyturn"), mSkinAND.textField))
+                                if (GUI.Button(chButtonQuestion, sysMain.networkScript.msgFrom[i, 8] + "\n" + sysMain.langScript.Translate("enemyturn"), mSkinAND.textField))
 								{
 									if(boolSound)
 										MasterAudio.FireCustomEvent("ClickOK");
@@ -851,52 +851,52 @@ public class GUIChess : MonoBehaviour
 							int indexStringComp = 0;
 							
 							// msgTo has 10 columns per row, so Length / 10 is the row count.
-							for(int i = 0; i < sysMain.nkagn.msgTo.Length / 10; i++)
+							for(int i = 0; i < sysMain.networkScript.msgTo.Length / 10; i++)
 							{
 								chButtonComplete.y = chLabelComplete.yMax + chButtonComplete.height * indexStringComp;
 
-								string[] flagWhoWin = sysMain.nkagn.msgTo[i, 1].Split('_');
+								string[] flagWhoWin = sysMain.networkScript.msgTo[i, 1].Split('_');
 								
 								// For msgTo rows, code 2 is shown as a loss, 3 as a win and 4 as a
 								// stalemate. msgFrom rows below swap 2 and 3. flagWhoWin[2] needs
 								// at least three '_' parts.
 								if(flagWhoWin[2] == "2")
 								{
-									GUI.Box(chButtonComplete, sysMain.nkagn.msgTo[i, 8] + " : " + sysMain.langScript.Translate("completedlose"), mSkinAND.textField);	
+									GUI.Box(chButtonComplete, sysMain.networkScript.msgTo[i, 8] + " : " + sysMain.langScript.Translate("completedlose"), mSkinAND.textField);	
 									indexStringComp++;
 								}
 								else if(flagWhoWin[2] == "3")
 								{
-									GUI.Box(chButtonComplete, sysMain.nkagn.msgTo[i, 8] + " : " + sysMain.langScript.Translate("completedwin"), mSkinAND.textField);	
+									GUI.Box(chButtonComplete, sysMain.networkScript.msgTo[i, 8] + " : " + sysMain.langScript.Translate("completedwin"), mSkinAND.textField);	
 									indexStringComp++;
 								}								
 								else if(flagWhoWin[2] == "4")
 								{
-									GUI.Box(chButtonComplete, sysMain.nkagn.msgTo[i, 8] + " : " + sysMain.langScript.Translate("completedpate"), mSkinAND.textField);	
+									GUI.Box(chButtonComplete, sysMain.networkScript.msgTo[i, 8] + " : " + sysMain.langScript.Translate("completedpate"), mSkinAND.textField);	
 									indexStringComp++;
 								}
 							}
 
 
-							for(int i = 0; i < sysMain.nkagn.msgFrom.Length / 10; i++)
+							for(int i = 0; i < sysMain.networkScript.msgFrom.Length / 10; i++)
 							{
 								chButtonComplete.y = chLabelComplete.yMax + chButtonComplete.height * indexStringComp;
 								
-								string[] flagWhoWin = sysMain.nkagn.msgFrom[i, 1].Split('_');
+								string[] flagWhoWin = sysMain.networkScript.msgFrom[i, 1].Split('_');
 								
 								if(flagWhoWin[2] == "2")
 								{									
-									GUI.Box(chButtonComplete, sysMain.nkagn.msgFrom[i, 8] + " : " + sysMain.langScript.Translate("completedwin"), mSkinAND.textField);
+									GUI.Box(chButtonComplete, sysMain.networkScript.msgFrom[i, 8] + " : " + sysMain.langScript.Translate("completedwin"), mSkinAND.textField);
 									indexStringComp++;
 								}
 								else if(flagWhoWin[2] == "3")
 								{
-									GUI.Box(chButtonComplete, sysMain.nkagn.msgFrom[i, 8] + " : " + sysMain.langScript.Translate("completedlose"), mSkinAND.textField);
+									GUI.Box(chButtonComplete, sysMain.networkScript.msgFrom[i, 8] + " : " + sysMain.langScript.Translate("completedlose"), mSkinAND.textField);
 									indexStringComp++;
 								}
 								else if(flagWhoWin[2] == "4")
 								{
-									GUI.Box(chButtonComplete, sysMain.nkagn.msgFrom[i, 8] + " : " + sysMain.langScript.Translate("completedpate"), mSkinAND.textField);	
+									GUI.Box(chButtonComplete, sysMain.networkScript.msgFrom[i, 8] + " : " + sysMain.langScript.Translate("completedpate"), mSkinAND.textField);	
 									indexStringComp++;
 								}
 							}						
@@ -1225,7 +1225,7 @@ public class GUIChess : MonoBehaviour
 			// Search runs only for text longer than 3 characters that changed since the last
 			// search. It also waits for 3 s of accumulated frame time and no running network load.
 			// len stores the length already searched.
-			if(len != findFriend.Length && findFriend.Length > 3 && !sysMain.nkagn.isLoading)	
+			if(len != findFriend.Length && findFriend.Length > 3 && !sysMain.networkScript.isLoading)	
 			{
 				timerSearchFriend += Time.deltaTime;
 				
@@ -1240,20 +1240,20 @@ public class GUIChess : MonoBehaviour
 			
             // friendsSuggest has 3 columns per row, so Length / 3 is the number of suggestions.
             // The buttons below are pushed down by that many rows.
-            chSTButton.y = chSTBox.yMax + rectSuggestF.height * sysMain.nkagn.friendsSuggest.Length / 3 + mWindowRect.height * 0.01f * 2;
+            chSTButton.y = chSTBox.yMax + rectSuggestF.height * sysMain.networkScript.friendsSuggest.Length / 3 + mWindowRect.height * 0.01f * 2;
             rectMyFriend.y = chSTButton.yMax + mWindowRect.height * 0.01f * 2;
             chSTButtonBack.y = rectMyFriend.yMax + mWindowRect.height * 0.01f * 2;
 
-			if(sysMain.nkagn.friendsSuggest.Length / 3 > 0)
+			if(sysMain.networkScript.friendsSuggest.Length / 3 > 0)
 			{
-				for(int i = 0; i < sysMain.nkagn.friendsSuggest.Length / 3; i++)
+				for(int i = 0; i < sysMain.networkScript.friendsSuggest.Length / 3; i++)
 				{
 					// The player's own entry is skipped in the suggestion list.
-					if(sysMain.nkagn.friendsSuggest[i,0].ToString() != myID)
+					if(sysMain.networkScript.friendsSuggest[i,0].ToString() != myID)
 					{
                         rectSuggestF.y = chSTBox.yMax + mWindowRect.height * 0.01f * 2 + rectSuggestF.height * i;
                         
-                        if (GUI.Button(rectSuggestF, sysMain.nkagn.friendsSuggest[i, 1].ToString(), mSkinAND.textField))
+                        if (GUI.Button(rectSuggestF, sysMain.networkScript.friendsSuggest[i, 1].ToString(), mSkinAND.textField))
 						{
 							if(boolSound)
 								MasterAudio.FireCustomEvent("ClickOK");
@@ -1265,9 +1265,9 @@ public class GUIChess : MonoBehaviour
 								p = true;
 								for(int j = 0; j < afi; j++)
 								{
-									if(sysMain.nkagn.friendsSuggest[i,1].ToString() == sysMain.nkagn.msgTo[j, 8].ToString())
+									if(sysMain.networkScript.friendsSuggest[i,1].ToString() == sysMain.networkScript.msgTo[j, 8].ToString())
 									{
-										popGUI.msg2Show.text =  sysMain.langScript.Translate("enemyalreadychallenged") + sysMain.nkagn.msgTo[j, 8].ToString() + "\n" + sysMain.langScript.Translate("waitAnswerFrom");
+										popGUI.msg2Show.text =  sysMain.langScript.Translate("enemyalreadychallenged") + sysMain.networkScript.msgTo[j, 8].ToString() + "\n" + sysMain.langScript.Translate("waitAnswerFrom");
 										popGUI.Set(pop.empty);
 										p = false;
 									}
@@ -1275,9 +1275,9 @@ public class GUIChess : MonoBehaviour
 								
 								for(int j = 0; j < uf; j++)
 								{
-									if(sysMain.nkagn.friendsSuggest[i,1].ToString() == sysMain.nkagn.msgFrom[j, 8].ToString())
+									if(sysMain.networkScript.friendsSuggest[i,1].ToString() == sysMain.networkScript.msgFrom[j, 8].ToString())
 									{
-										popGUI.msg2Show.text =  sysMain.langScript.Translate("enemyalreadychallenged") + sysMain.nkagn.msgFrom[j, 8].ToString() + "\n" + sysMain.langScript.Translate("waitAnswerFrom");
+										popGUI.msg2Show.text =  sysMain.langScript.Translate("enemyalreadychallenged") + sysMain.networkScript.msgFrom[j, 8].ToString() + "\n" + sysMain.langScript.Translate("waitAnswerFrom");
 										popGUI.Set(pop.empty);										
 										p = false;
 									}
@@ -1294,8 +1294,8 @@ public class GUIChess : MonoBehaviour
 							challenge = true;	
 							SwitchStatM(s.play30);	
 							
-							myEnemyID = sysMain.nkagn.friendsSuggest[i,0].ToString();
-							myEnemyName = sysMain.nkagn.friendsSuggest[i,1].ToString();
+							myEnemyID = sysMain.networkScript.friendsSuggest[i,0].ToString();
+							myEnemyName = sysMain.networkScript.friendsSuggest[i,1].ToString();
 							
 							StartCoroutine(allAndMore.Set(10));
 							// Only the clicked row starts a challenge.
@@ -1479,13 +1479,13 @@ public class GUIChess : MonoBehaviour
 					GUI.Box(boxNickName, sysMain.langScript.Translate("friendslist"));
 
 					// friendsList has 4 columns per row.
-					if(sysMain.nkagn.friendsList.Length / 4 > 0)
+					if(sysMain.networkScript.friendsList.Length / 4 > 0)
 					{
-						for(int i = 0; i < sysMain.nkagn.friendsList.Length / 4; i++ )
+						for(int i = 0; i < sysMain.networkScript.friendsList.Length / 4; i++ )
 						{								
                             rectSuggestF.y = boxNickName.yMax + percHeight * 2 + rectSuggestF.height * i;
 
-                            if (GUI.Button(rectSuggestF, sysMain.nkagn.friendsList[i, 1].ToString(), mSkinAND.textField))
+                            if (GUI.Button(rectSuggestF, sysMain.networkScript.friendsList[i, 1].ToString(), mSkinAND.textField))
 							{
 								if(boolSound)
 									MasterAudio.FireCustomEvent("ClickOK");
@@ -1493,15 +1493,15 @@ public class GUIChess : MonoBehaviour
 								challenge = true;	
 								SwitchStatM(s.play30);	
 								
-								myEnemyID = sysMain.nkagn.friendsList[i,0].ToString();
-								myEnemyName = sysMain.nkagn.friendsList[i,1].ToString();
+								myEnemyID = sysMain.networkScript.friendsList[i,0].ToString();
+								myEnemyName = sysMain.networkScript.friendsList[i,1].ToString();
 								
 								StartCoroutine(allAndMore.Set(10));	
 							}	
 						}
 					}					
                     // The back button sits below all friend rows plus a 2% width gap.
-                    buttonBckList.y = boxNickName.yMax + percHeight * 2 + rectSuggestF.height * sysMain.nkagn.friendsList.Length / 4 + percWidth * 2;
+                    buttonBckList.y = boxNickName.yMax + percHeight * 2 + rectSuggestF.height * sysMain.networkScript.friendsList.Length / 4 + percWidth * 2;
 					
                     if (GUI.Button(buttonBckList, stringBack))
                     {

@@ -22,12 +22,12 @@ public class MultiplayerTaccheScript : MonoBehaviour {
 	public float timeToRefillOne = 60.0f;
 	public int taccheComprate;
 
-	NetworkGalvalixBased nkagn;
+	NetworkGalvalixBased networkScript;
 	NetworkGalvalixLogin nlogin;
 
 
 	void Start () {
-		nkagn = GameObject.Find("zSystem/Core").GetComponent<NetworkGalvalixBased>();
+		networkScript = GameObject.Find("zSystem/Core").GetComponent<NetworkGalvalixBased>();
 		nlogin = GameObject.Find("zSystem/Core").GetComponent<NetworkGalvalixLogin>();
 	}
 
@@ -35,7 +35,7 @@ public class MultiplayerTaccheScript : MonoBehaviour {
 	{
 		// TimeSetup must run first because it reads serverTime[1] and mplast_update into the two
 		// times the refill compares.
-		if(nkagn.mplast_update != "0000-00-00 00:00:00") TimeSetup();
+		if(networkScript.mplast_update != "0000-00-00 00:00:00") TimeSetup();
 		// One coroutine per key; only the last key gets dasave true, so the save request goes out
 		// once per check.
 		for(int i = 0; i < chiaviPP.Length; i++)
@@ -56,7 +56,7 @@ public class MultiplayerTaccheScript : MonoBehaviour {
 
 	public void UsoTacca(int differenza, string key)
 	{
-		StartCoroutine(nkagn.MultiplayerFromDB(true));
+		StartCoroutine(networkScript.MultiplayerFromDB(true));
 		tacchedapp -= differenza;
 		if(tacchedapp < 0)
 		{
@@ -72,7 +72,7 @@ public class MultiplayerTaccheScript : MonoBehaviour {
 	
 	IEnumerator LeggoAggiornoTacche(string key, bool salva)
 	{
-		if(nkagn.mplast_update != "0000-00-00 00:00:00")
+		if(networkScript.mplast_update != "0000-00-00 00:00:00")
 		{
 			double diff = unixTimeDaServer.Subtract(unixTimeUser).TotalSeconds;
 			float secondsToWait = timeToRefillOne;
@@ -100,7 +100,7 @@ public class MultiplayerTaccheScript : MonoBehaviour {
 				}
 				if(salva)
 				{
-					yield return StartCoroutine( nkagn.MultiplayerFromDB(true));
+					yield return StartCoroutine( networkScript.MultiplayerFromDB(true));
 				}
 				HandleTaccheString(tacchedapp, key);
 			}
@@ -109,7 +109,7 @@ public class MultiplayerTaccheScript : MonoBehaviour {
 		{
 			if(salva)
 			{
-				StartCoroutine(nkagn.MultiplayerFromDB(true));
+				StartCoroutine(networkScript.MultiplayerFromDB(true));
 			}
 			Debug.Log("save on DB perchè il time era 00000000");
 		}
@@ -118,9 +118,9 @@ public class MultiplayerTaccheScript : MonoBehaviour {
 	
 	void TimeSetup()
 	{
-		DateTime convertita = Convert.ToDateTime(nkagn.mplast_update);
+		DateTime convertita = Convert.ToDateTime(networkScript.mplast_update);
 		unixTimeUser = convertita.Subtract(new DateTime(1970,1,1));
-		DateTime serverTime = Convert.ToDateTime(nkagn.serverTime[1]);
+		DateTime serverTime = Convert.ToDateTime(networkScript.serverTime[1]);
 		unixTimeDaServer = serverTime.Subtract(new DateTime(1970,1,1));
 	}
 

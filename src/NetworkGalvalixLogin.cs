@@ -7,7 +7,7 @@ using System.IO;
 using System.Security.Cryptography;
 
 public class NetworkGalvalixLogin : MonoBehaviour {
-	NetworkGalvalixBased nkagn;
+	NetworkGalvalixBased networkScript;
 	SystemPlayerPrefs ppScript;
 	LanguageController langScript;
 	[Serializable]
@@ -37,7 +37,7 @@ public class NetworkGalvalixLogin : MonoBehaviour {
 	public CurrentUser currentUser;
 	
 	void Awake(){
-		nkagn = GetComponent<NetworkGalvalixBased>();
+		networkScript = GetComponent<NetworkGalvalixBased>();
 		langScript = GetComponent<LanguageController>();
 		ppScript = GetComponent<SystemPlayerPrefs>();
 		if(ppScript.HasKey("player_email") && ppScript.GetString("player_email") .Length >0)
@@ -66,10 +66,10 @@ public class NetworkGalvalixLogin : MonoBehaviour {
 	
 	public IEnumerator Login() {
 		
-		yield return StartCoroutine(nkagn.CheckConnection());
-		if(!nkagn.isConnected) { nkagn.isLoading = false; yield break; }
+		yield return StartCoroutine(networkScript.CheckConnection());
+		if(!networkScript.isConnected) { networkScript.isLoading = false; yield break; }
 		
-		nkagn.isLoading = true;
+		networkScript.isLoading = true;
 		string url = daUrl + "web/newlogin";
 		WWWForm sync = FormMaker();
 		WWW syncload = new WWW(url, sync);
@@ -178,9 +178,9 @@ public class NetworkGalvalixLogin : MonoBehaviour {
 				login_ok = false;
 			}
 		} else {
-			nkagn.isConnected = false;
+			networkScript.isConnected = false;
 		}
-		nkagn.isLoading = false;
+		networkScript.isLoading = false;
 	}
 	
 	public void Logout() {
@@ -191,7 +191,7 @@ public class NetworkGalvalixLogin : MonoBehaviour {
 	public IEnumerator AjaxChangeUsername(string newUsername)
 	{ 
 		changeUser_ok = false;
-		nkagn.isLoading = true;
+		networkScript.isLoading = true;
 		currentUser.username = newUsername;
 		WWWForm form = FormMaker();
 		form.AddField("name",newUsername);
@@ -207,12 +207,12 @@ public class NetworkGalvalixLogin : MonoBehaviour {
 			if (debug)
 				Debug.Log (ajaxsync ["status"]);
 		}
-		nkagn.isLoading = false;
+		networkScript.isLoading = false;
 	}
 	
 	public IEnumerator AjaxChangeAvatar(string newAvatar)
 	{ 
-		nkagn.isLoading = true;
+		networkScript.isLoading = true;
 		currentUser.avatar = newAvatar;
 		WWWForm form = FormMaker();
 		form.AddField("avatar",newAvatar);
@@ -228,12 +228,12 @@ public class NetworkGalvalixLogin : MonoBehaviour {
 		}
 		
 		Debug.Log("CHECKARE QUESTO!");
-		nkagn.isLoading = false;
+		networkScript.isLoading = false;
 	}
 	
 	public IEnumerator RemindPassword(string email) {
 		retrievePwd_ok = false;
-		nkagn.isLoading = true;
+		networkScript.isLoading = true;
 		WWWForm form = new WWWForm();
 		form.AddField("email", email);
 		form.AddField("title", langScript.Translate("passemailtitle"));
@@ -250,7 +250,7 @@ public class NetworkGalvalixLogin : MonoBehaviour {
 			if(debug)Debug.Log(ajaxsync["status"]);
 		}
 		
-		nkagn.isLoading = false;
+		networkScript.isLoading = false;
 	}
 	
 	public WWWForm FormMaker()

@@ -210,6 +210,6 @@ public class PopGUI : MonoBehaviour {
 	{
 		Debug.Log("FB callback fail");
 		// Clears the loading flag so the screen does not stay waiting after a failed login.
-		sysMain.nkagn.isLoading = false;
+		sysMain.networkScript.isLoading = false;
 	}
 }

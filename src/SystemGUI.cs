@@ -55,7 +55,7 @@ public class SystemGUI : MonoBehaviour {
 	public GUIContent popupCancel;
 	string popupCallbackName;
 	GameObject popupCallbackTarget;
-	NetworkGalvalixBased nkagn;
+	NetworkGalvalixBased networkScript;
 	SystemaScript sysScript;
 		
 	int rndLoadImg;											//Indice usato per randomizzare l'immagine di caricamento
@@ -82,7 +82,7 @@ public class SystemGUI : MonoBehaviour {
 	 */
 	void Start() {
 		
-		nkagn = GetComponentInChildren<NetworkGalvalixBased>();
+		networkScript = GetComponentInChildren<NetworkGalvalixBased>();
 		sysScript = GetComponent<SystemaScript>();
 		
 		// Picks one background for the scene loading screen per Start; bgLoadScene must not be
@@ -368,7 +368,7 @@ public class SystemGUI : MonoBehaviour {
 		
 		// Follows the network loading flag once per call: it shows the busy indicator and banner
 		// when loading starts and hides them when it ends.
-		if(nkagn.isLoading && !loadAjax) {
+		if(networkScript.isLoading && !loadAjax) {
 			
 			if(!sysScript.ppScript.GetBool("noads")) {
 				sysScript.GoogleAdsBannerShow(TextAnchor.LowerCenter, GADBannerSize.BANNER);
@@ -376,7 +376,7 @@ public class SystemGUI : MonoBehaviour {
 			
 			LoadAjax(true);
 			
-		} else if(!nkagn.isLoading && loadAjax) {
+		} else if(!networkScript.isLoading && loadAjax) {
 				
 			sysScript.GoogleAdsBannerHide();
 			

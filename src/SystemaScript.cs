@@ -20,7 +20,7 @@ public class SystemaScript : MonoBehaviour
 	public Hashtable ppAchievements;
 	public Hashtable ppAchievementsCount;
 
-	[HideInInspector] public NetworkGalvalixBased nkagn;
+	[HideInInspector] public NetworkGalvalixBased networkScript;
 	[HideInInspector] public NetworkGalvalixLogin loginScript;
 	[HideInInspector] public SystemPlayerPrefs ppScript;
 	[HideInInspector] public SystemGUI sysGui;
@@ -98,7 +98,7 @@ public class SystemaScript : MonoBehaviour
 		inapp.StartIAP(gameObject);
 		videoRec = GetComponentInChildren<VideoRecording> ();
 		social = GetComponentInChildren<SocialBehave>();
-		nkagn = GetComponentInChildren<NetworkGalvalixBased>();
+		networkScript = GetComponentInChildren<NetworkGalvalixBased>();
 		loginScript = GetComponentInChildren<NetworkGalvalixLogin>();
 		ppScript = GetComponentInChildren<SystemPlayerPrefs>();
 		langScript = GetComponentInChildren<LanguageController>();
@@ -107,7 +107,7 @@ public class SystemaScript : MonoBehaviour
 		// Must follow the ppScript lookup, because it writes the tables into that component.
 		HashMaker();
 
-		nkagn.game = settings.idGameGALVALIX;
+		networkScript.game = settings.idGameGALVALIX;
 		loginScript.game = settings.idGameGALVALIX;
 		ppScript.game = settings.idGameGALVALIX;
 
@@ -265,7 +265,7 @@ public class SystemaScript : MonoBehaviour
 	public void FacebookLogin(GameObject caller)
 	{
 		// The loading flag is raised before the login request starts.
-		nkagn.isLoading = true;
+		networkScript.isLoading = true;
 		social.FacebookLogin(caller);
 	}
 
@@ -357,7 +357,7 @@ public class SystemaScript : MonoBehaviour
 	{
 		Debug.Log("Failed for reson: "+reason);
 		// Clears the loading flag FacebookLogin raised, as PopGUI does for its own failures.
-		nkagn.isLoading = false;
+		networkScript.isLoading = false;
 	}
 
 	public void FacebookLoginSuccess(string[] result)

@@ -81,7 +81,7 @@ public class AccountTests
 			// Signed in again from the hub itself: the login ends its loading.
 			p.Hub.FacebookLogin(p.Hub.gameObject);
 			p.Wait(1);
-			Assert.False(p.Hub.nkagn.isLoading);
+			Assert.False(p.Hub.networkScript.isLoading);
 		}
 		finally { SPFacebook.Account = null; }
 	}
@@ -225,7 +225,7 @@ public class AccountTests
 		Player p = SignIn(new Player().Open(), Email());
 		Assert.True(p.Popup.popup);
 		Assert.Equal("No internet connection.", p.Popup.popupMsg.text);
-		p.Hub.nkagn.daUrl = p.Hub.loginScript.daUrl = Server.Url;
+		p.Hub.networkScript.daUrl = p.Hub.loginScript.daUrl = Server.Url;
 		p.Click("Retry").Wait(1);
 		Assert.True(p.Shows("Choose your nickname"), p.Screen);
 	}

@@ -141,7 +141,7 @@ public class HubTests : IDisposable
 		// Signed in to Facebook while the game's server can't be reached: the loading ends.
 		hub.FacebookLogin(me);
 		Host.RunSeconds(0.5f);
-		Assert.False(hub.nkagn.isLoading);
+		Assert.False(hub.networkScript.isLoading);
 
 		hub.FacebookFriendsList(me, 2);
 		Host.RunSeconds(0.1f);
@@ -174,7 +174,7 @@ public class HubTests : IDisposable
 		Assert.Contains("Failed for reson: OnFriendDataLoadFailed", Log(() => hub.FacebookFriendsList(me, 2)));
 		Assert.Contains("Failed for reson: OnSubmitScoreRequestComplete", Log(() => hub.FacebookSubmitPlayerScore(me, 1)));
 		Assert.Contains("Failed for reson: OnUserDataLoadFailed", Log(() => hub.FacebookLogin(me)));
-		Assert.False(hub.nkagn.isLoading);
+		Assert.False(hub.networkScript.isLoading);
 	}
 
 	[Fact]
