@@ -125,17 +125,17 @@ public class AllAndMore : MonoBehaviour {
 				//READ MESSAGES
 				yield return StartCoroutine(sys.networkScript.ReadMessages("1", 0));
 				// All counters are rebuilt from scratch on every read.
-				g.countWin = g.countPate = g.countLose = g.afi = g.uf = g.afiuf = 0;
+				g.countWin = g.countPate = g.countLose = g.countMyTurn = g.countTheirTurn = g.countInProgress = 0;
 				
 				
 				//First Haul
 				int ii = 0;
 				while (ii < sys.networkScript.msgTo.Length / 10) {
 					string[] tempTitleTo = (sys.networkScript.msgTo[ii, 1]).Split('_');
-					// Status "1" counts as an open challenge in afi. "2", "3" and "4" count as
+					// Status "1" counts as an open challenge in countMyTurn. "2", "3" and "4" count as
 					// loss, win and draw.
 					if (tempTitleTo[2] == "1") {
-						g.afi++;
+						g.countMyTurn++;
 					} else if (tempTitleTo[3] != "LETTO") {
 						if (tempTitleTo[2] == "2") {
 							g.countLose++;
@@ -177,7 +177,7 @@ public class AllAndMore : MonoBehaviour {
 				while (u < sys.networkScript.msgFrom.Length / 10) {
 					string[] tempTitleFrom = (sys.networkScript.msgFrom[u, 1]).Split('_');
 					if (tempTitleFrom[2] == "1") {
-						g.uf++;
+						g.countTheirTurn++;
 					} else if (tempTitleFrom[2] == "2") {
 						g.countLose += 1;
 					} else if (tempTitleFrom[2] == "3") {
@@ -189,12 +189,12 @@ public class AllAndMore : MonoBehaviour {
 				}
 				setPref.SetPP(8);
 				
-				g.afiuf = g.afi + g.uf;
+				g.countInProgress = g.countMyTurn + g.countTheirTurn;
 				g.compl = true;
 				// One answer button per challenge and per result. For example, 2 challenges plus 3
 				// results give 5 button heights, added to the fixed rows and ten margins.
 				g.scrollRectCh.height = g.chButton.height + g.chButtonPlay.height + g.chLabelComplete.height + g.chLabelAnswer.height
-					+ g.chButtonAnswer.height * (g.afiuf + g.countLose + g.countWin + g.countPate) + switchAsp.mainMarginH * 10;
+					+ g.chButtonAnswer.height * (g.countInProgress + g.countLose + g.countWin + g.countPate) + switchAsp.mainMarginH * 10;
 				
 			}
 			#endregion

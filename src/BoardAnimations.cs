@@ -19,7 +19,7 @@ public class BoardAnimations : MonoBehaviour {
 	//var termporaneo
 	private Transform returningRotTrans;
 	private string returningRotColor;
-	private string isReturninPieceType;
+	private string returningRotPieceType;
 	private bool lastMoving = false;
 	private GUIChess guiChess;
 	
@@ -186,7 +186,7 @@ public class BoardAnimations : MonoBehaviour {
 		isReturninRot = true;
 		returningRotTrans = change.transform;
 		returningRotColor = C0.c0_D_what_at(change.name.Substring(6,2)).Substring(0,1);
-		isReturninPieceType = C0.c0_D_what_at(change.name.Substring(6,2)).Substring(1,1); // Serve per negarli il ritorno di posisizione sul movimento dell'arrocco
+		returningRotPieceType = C0.c0_D_what_at(change.name.Substring(6,2)).Substring(1,1); // Serve per negarli il ritorno di posisizione sul movimento dell'arrocco
 		
 		// After a capture the attacker walks on through LastMove. Otherwise WaitReturnPos releases
 		// the input lock after 0.6 s.
@@ -216,15 +216,15 @@ public class BoardAnimations : MonoBehaviour {
 		if (!BInit.animAttack) {
 			BInit.animAttack = true; // checkburst
 			
-			GameObject movi = GameObject.Find("piece_" + winner);
-			StartAnimationPiece(movi, "attack");
+			GameObject attacker = GameObject.Find("piece_" + winner);
+			StartAnimationPiece(attacker, "attack");
 			
 			GameObject killed = GameObject.Find("piece_" + loser);
 			
 			// The hit effect fires after 0.3 s and the die animation after 0.5 s. Removal follows
 			// 0.6 s later, about 1.1 s after the attack begins.
-			StartCoroutine(WaitAttack(movi, killed));
-			StartCoroutine(MagicEffectAttack(movi));
+			StartCoroutine(WaitAttack(attacker, killed));
+			StartCoroutine(MagicEffectAttack(attacker));
 		}
 	}
 	
@@ -298,7 +298,7 @@ public class BoardAnimations : MonoBehaviour {
 		
 		// Rooks are skipped so a castling rook keeps the facing it was given. Black pieces ease
 		// toward the reversed rotation.
-		if (isReturninRot && isReturninPieceType != "R") {
+		if (isReturninRot && returningRotPieceType != "R") {
 			
 			// After a promotion the rotation is left alone until WaitReturnPos clears the flag.
 			if (nonRuotareDopoLaPromozione) {
@@ -367,19 +367,19 @@ public class BoardAnimations : MonoBehaviour {
 		par.tag = "toDestroy";
 	}
 	
-	public void ZalvazoRegna() {
+	public void StartSoundStep() {
 		// Started by name so StopCoroutine("SoundStep") can end it. The argument is
 		// "event;interval in seconds".
 		StartCoroutine("SoundStep", "Walk" + BInit.RetrieveSoundName(BInit.movingObject) + ";" + BInit.RetrieveSoundTime(BInit.movingObject));
 	}
 	
 	public IEnumerator SoundStep(string splitter) {
-		string[] accazzo = splitter.Split(';');
+		string[] parts = splitter.Split(';');
 		// Loops until it is stopped by name.
 		while (true) {
-			yield return new WaitForSeconds(float.Parse(accazzo[1]));
+			yield return new WaitForSeconds(float.Parse(parts[1]));
 			
-			DarkTonic.MasterAudio.MasterAudio.FireCustomEvent(accazzo[0]);
+			DarkTonic.MasterAudio.MasterAudio.FireCustomEvent(parts[0]);
 		}
 		
 		

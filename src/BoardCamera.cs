@@ -181,52 +181,52 @@ public class BoardCamera : MonoBehaviour
     
     public void ReposCamera()
     {
-        Transform lightLookAt;
+        Transform lookAtTarget;
         Vector3 lookAtCam;
         Vector3 lookAtPos;
         if (BInit.initialSelectedSide == 1)
         {
-            lightLookAt = BInit.whiteLookAt;
+            lookAtTarget = BInit.whiteLookAt;
             //changes if camera have attack settings
             lookAtCam = BInit.whiteLookAtV3;
             lookAtPos = BInit.origCameraWhite;
         }
         else
         {
-            lightLookAt = BInit.blackLookAt;
+            lookAtTarget = BInit.blackLookAt;
             //changes if camera have attack settings
             lookAtCam = BInit.blackLookAtV3;
             lookAtPos = BInit.origCameraBlack;
         }
 
-        GameObject tempCameraSide2;
+        GameObject activeCamera;
 
         //register the current camera on rescaling options
         if (BInit.tempCameraSide.camera.enabled)
         {
-            tempCameraSide2 = BInit.tempCameraSide;
+            activeCamera = BInit.tempCameraSide;
         }
         else
         {
-            tempCameraSide2 = BInit.tempCameraTopRev;
+            activeCamera = BInit.tempCameraTopRev;
         }
         
 
         //drag pinch
         if (pinchToZoom)
         {
-            lightLookAt.position = Vector3.Lerp(lightLookAt.position, pinchLookAt, Time.deltaTime * 2);
+            lookAtTarget.position = Vector3.Lerp(lookAtTarget.position, pinchLookAt, Time.deltaTime * 2);
         }
 
         //Camera attack settings
         if (BInit.waitForAnimationMove && BInit.movingObject.transform.FindChild("Position") != null)
         {
-            lightLookAt.position = Vector3.Lerp(lightLookAt.position, BInit.movingObject.transform.position, Time.deltaTime);
+            lookAtTarget.position = Vector3.Lerp(lookAtTarget.position, BInit.movingObject.transform.position, Time.deltaTime);
             if (BAnim.pippoKill)
             {
-                tempCameraSide2.transform.position = Vector3.Lerp(tempCameraSide2.transform.position, BInit.posCameraKill, 2 * Time.deltaTime);
+                activeCamera.transform.position = Vector3.Lerp(activeCamera.transform.position, BInit.posCameraKill, 2 * Time.deltaTime);
                 // Both branches blend from the eased camera's own field of view.
-                tempCameraSide2.camera.fieldOfView = Mathf.Lerp(tempCameraSide2.camera.fieldOfView, BInit.zoomMaxAtt, 2 * Time.deltaTime);
+                activeCamera.camera.fieldOfView = Mathf.Lerp(activeCamera.camera.fieldOfView, BInit.zoomMaxAtt, 2 * Time.deltaTime);
                 // Runs only on the first capture frame while both cameras are on. It hides the top
                 // view and controls and narrows the side view to the middle 70% of the screen's
                 // height.
@@ -239,22 +239,22 @@ public class BoardCamera : MonoBehaviour
             }
             else
             {
-                tempCameraSide2.camera.fieldOfView = Mathf.Lerp(tempCameraSide2.camera.fieldOfView, BInit.zoomMax, 2 * Time.deltaTime);
+                activeCamera.camera.fieldOfView = Mathf.Lerp(activeCamera.camera.fieldOfView, BInit.zoomMax, 2 * Time.deltaTime);
             }
         }
         else if (!pinchToZoom)
         {
             // Only runs when no move is animating and no pinch is active, so an ongoing pinch
             // keeps its focus point instead of being pulled back to the default look-at.
-            lightLookAt.position = Vector3.Lerp(lightLookAt.position, lookAtCam, Time.deltaTime);
-            tempCameraSide2.camera.fieldOfView = Mathf.Lerp(tempCameraSide2.camera.fieldOfView, BInit.zoomMin, 2 * Time.deltaTime);
+            lookAtTarget.position = Vector3.Lerp(lookAtTarget.position, lookAtCam, Time.deltaTime);
+            activeCamera.camera.fieldOfView = Mathf.Lerp(activeCamera.camera.fieldOfView, BInit.zoomMin, 2 * Time.deltaTime);
             //change back position of a camera on rotate
             if (BInit.tempCameraSide.camera.enabled)
             {
                 // Eases toward origCameraWhite or origCameraBlack, which MoveCamera updates on
                 // every drag, so the camera returns to where the player last slid it, not to a
                 // fixed spot.
-                tempCameraSide2.transform.position = Vector3.Lerp(tempCameraSide2.transform.position, lookAtPos, Time.deltaTime);
+                activeCamera.transform.position = Vector3.Lerp(activeCamera.transform.position, lookAtPos, Time.deltaTime);
                 // Undoes the capture view once: restores the top camera, the on-screen controls
                 // and the full-screen rect. The check stops this from repeating every frame.
                 if (!BInit.tempCameraTop.camera.enabled)
@@ -266,9 +266,9 @@ public class BoardCamera : MonoBehaviour
             }
             else
             {
-                tempCameraSide2.transform.position = Vector3.Lerp(tempCameraSide2.transform.position, BInit.origCameraRev, Time.deltaTime);
+                activeCamera.transform.position = Vector3.Lerp(activeCamera.transform.position, BInit.origCameraRev, Time.deltaTime);
             }
         }
-        tempCameraSide2.transform.LookAt(lightLookAt.position);
+        activeCamera.transform.LookAt(lookAtTarget.position);
     }
 }

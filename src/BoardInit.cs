@@ -241,7 +241,7 @@ public class BoardInit : MonoBehaviour
 	}//WriteStatusString
 
 	// Before a replay: the engine goes back to the position before the opponent's last move, which
-	// ReplayCacca hands to BoardMovePieces as answer (OponentMove writes it back into the string).
+	// ReplayLastMove hands to BoardMovePieces as answer (OponentMove writes it back into the string).
 	public void DecodeStatusString()
 	{
 		List<string> moves = ReadStatus(memStatusString, tipeOfGame == 0);
@@ -442,7 +442,7 @@ public class BoardInit : MonoBehaviour
 	}//CheckGameOver
 
 	// After DecodeStatusString and DestroyInGameMesh: the pieces again, then the last move slowed down.
-	public void ReplayCacca()
+	public void ReplayLastMove()
 	{
 		Position2board();
 		if (replayMove.Length == 0)
@@ -452,6 +452,6 @@ public class BoardInit : MonoBehaviour
 		Time.timeScale = 0.5f;
 		answer = replayMove;
 		replayMove = string.Empty;
-	}//ReplayCacca
+	}//ReplayLastMove
 	#endregion
 }

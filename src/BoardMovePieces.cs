@@ -393,7 +393,7 @@ public class BoardMovePieces : MonoBehaviour
 		BInit.movingObject = GameObject.Find("piece_"+moveFrom);
 		
 		if (guiChess.boolSound)
-			BAnim.ZalvazoRegna();
+			BAnim.StartSoundStep();
 
 		BAnim.StartAnimationPiece(BInit.movingObject, "walk");
 		BInit.pivotMovingObject = BInit.movingObject.transform.FindChild("Position").transform;

@@ -29,7 +29,7 @@ public class GUIChess : MonoBehaviour
 	[HideInInspector]
 	public RaycastHit hit;
 	
-	private int len;
+	private int lenSearched;
 	private GameObject cameraPath;
 	private GameObject particlesInstance;
 	[HideInInspector]
@@ -162,7 +162,7 @@ public class GUIChess : MonoBehaviour
 	private float timerSearchFriend;
 	
 	private int stat = 10000;
-	private bool bLerp, oGUI, right12, magn;
+	private bool bLerp, oGUI, sideGuiOn, camOnTarget;
 	
 	private int maxLenghtType = 30;
 	private Vector2 scrollPosition;	
@@ -172,8 +172,8 @@ public class GUIChess : MonoBehaviour
 	private int initialSelectedSide;
 	private int indexTargetCamAnd;
 	private int indexTargetCam;
-	private int tt;
-	private int index;
+	private int checkMsgInterval;
+	private int indexLabelSide;
 	private int indexStringWB;
 	private Vector3[] backCamera;
 	private ArrayList creds;
@@ -249,7 +249,7 @@ public class GUIChess : MonoBehaviour
 		
 		friendRandom = new string[2];
 		
-		blackOrwhite = GetComponent<BoardInit>();
+		boardInit = GetComponent<BoardInit>();
 		
 		switchAsp = GetComponent<SwitchAspect>();
 		particlesInstance.SetActive(false);		
@@ -283,7 +283,7 @@ public class GUIChess : MonoBehaviour
 	{
 		getPref.GetPP();
 		
-		blackOrwhite.LateAwake();
+		boardInit.LateAwake();
 		
 		cameraTop.camera.enabled = false;
 		cameraSide2D.camera.enabled = false;
@@ -391,7 +391,7 @@ public class GUIChess : MonoBehaviour
 		if(oGUI)
 			OtherGUI();
 				
-		if(!right12)
+		if(!sideGuiOn)
 			DrawWindow();
 		else
 			SideGUI();
@@ -465,31 +465,31 @@ public class GUIChess : MonoBehaviour
 		// mismatch stays and is checked again next frame.
 		if(moving != tmpMoving)
 		{
-			if(!blackOrwhite.waitForAnimationMove)
+			if(!boardInit.waitForAnimationMove)
 			{
 				tmpMoving = moving;
 				
-				if(index > 0)
-					index = 0;
+				if(indexLabelSide > 0)
+					indexLabelSide = 0;
 				else
-					index = 1;				
+					indexLabelSide = 1;				
 			}
 		}
 		
 		// Moves the side camera toward the side's target at 40 units per second. When it arrives,
-		// the board, particles and fog are switched once, guarded by magn.
+		// the board, particles and fog are switched once, guarded by camOnTarget.
 		if(bLerp)
 		{
-			if(selCamSide.transform.position == targetCamAnd[indexTargetCamAnd].position && !magn)
+			if(selCamSide.transform.position == targetCamAnd[indexTargetCamAnd].position && !camOnTarget)
 			{
-				magn = true;
-				blackOrwhite.enabled = true;
+				camOnTarget = true;
+				boardInit.enabled = true;
 				particlesInstance.SetActive(true);
 				nebbia.SetActive (false);
 				nebbia2.SetActive (false);
 			}
 
-			if(!magn)
+			if(!camOnTarget)
 			{
 				selCamSide.transform.position = Vector3.MoveTowards(selCamSide.transform.position, targetCamAnd[indexTargetCamAnd].position, 40 * Time.deltaTime);
 				selCamSide.transform.LookAt(targetCamera[indexTargetCam].position);
@@ -566,7 +566,7 @@ public class GUIChess : MonoBehaviour
 	private string emailContent = "Email";
 	
 	[HideInInspector]
-	public BoardInit blackOrwhite;
+	public BoardInit boardInit;
 	[HideInInspector]
 	public GetPref getPref;
 	[HideInInspector]
@@ -595,11 +595,11 @@ public class GUIChess : MonoBehaviour
 	[HideInInspector]
 	public int indexCustomBuy = 12;
 	[HideInInspector]
-	public int afi;
+	public int countMyTurn;
 	[HideInInspector]
-	public int uf;
+	public int countTheirTurn;
 	[HideInInspector]
-	public int afiuf;		
+	public int countInProgress;		
 	[HideInInspector]
 	public string playerStatus;	
 	[HideInInspector]
@@ -736,25 +736,25 @@ public class GUIChess : MonoBehaviour
 						SwitchStatM(s.challengeSelect7);
 					}
 
-					// tt starts at 0 and timerCheckMsg is set to 1000 when returning home, so the
+					// checkMsgInterval starts at 0 and timerCheckMsg is set to 1000 when returning home, so the
 					// first frame polls at once. After that, polling happens every 300 s of time
 					// spent on this screen.
-					if(timerCheckMsg > tt)
+					if(timerCheckMsg > checkMsgInterval)
 					{
-						tt = 300;
+						checkMsgInterval = 300;
 						timerCheckMsg = 0;
 
 						StartCoroutine(allAndMore.Set(3));
 					}
 
-					if(afiuf > 0)
+					if(countInProgress > 0)
 					{
 						//Messages From Player
                         GUI.Label(chLabelAnswer, matchesInProgress);
 
-						if(afi > 0)
+						if(countMyTurn > 0)
 						{
-							for(int i = 0; i < afi; i++)
+							for(int i = 0; i < countMyTurn; i++)
 							{                            
                                 // Rows stack under the label. For example, with button height h,
                                 // row i starts at chLabelAnswer.yMax + h × i.
@@ -769,8 +769,8 @@ public class GUIChess : MonoBehaviour
 									
 									myEnemyName = sysMain.networkScript.msgTo[i, 8].ToString();
 									idMsg = sysMain.networkScript.msgTo[i, 0];
-                                    blackOrwhite.tipeOfGame = 1;
-									blackOrwhite.idNetworkMsg = i;
+                                    boardInit.tipeOfGame = 1;
+									boardInit.idNetworkMsg = i;
 									
 									// Field 1 of a message is split on '_' for army flags and win
 									// codes, and split on ':' to compare the first part with myID.
@@ -803,22 +803,22 @@ public class GUIChess : MonoBehaviour
 		                            if (split[0] == myID || flagArmy[0] == "VUOTO")
 		                            {
 		                                indexTargetCamAnd = indexTargetCam = 0;
-		                                blackOrwhite.initialSelectedSide = 1;
+		                                boardInit.initialSelectedSide = 1;
 		                            }
 		                            else
 		                            {
 		                                indexTargetCamAnd = indexTargetCam = 1;
-		                                blackOrwhite.initialSelectedSide = -1;
+		                                boardInit.initialSelectedSide = -1;
 		                            }									
 								}
 							}
 						}
-                        if (uf > 0)
+                        if (countTheirTurn > 0)
 						{
-							for(int i = 0; i < uf; i++)
+							for(int i = 0; i < countTheirTurn; i++)
 							{	
-                                // Waiting-for-opponent rows begin after all afi answer rows.
-                                chButtonQuestion.y = chLabelAnswer.yMax + chButtonAnswer.height * afi + chButtonQuestion.height * i;
+                                // Waiting-for-opponent rows begin after all countMyTurn answer rows.
+                                chButtonQuestion.y = chLabelAnswer.yMax + chButtonAnswer.height * countMyTurn + chButtonQuestion.height * i;
                                 
                                 rectIconD.y = chButtonQuestion.y + mWindowRect.height * 0.01f;
                                 
@@ -844,7 +844,7 @@ public class GUIChess : MonoBehaviour
 					{
 						if(compl)
 						{
-		                    chLabelComplete.y = chLabelAnswer.yMax + chButtonAnswer.height * afi + chButtonQuestion.height * uf + mWindowRect.height * 0.02f;
+		                    chLabelComplete.y = chLabelAnswer.yMax + chButtonAnswer.height * countMyTurn + chButtonQuestion.height * countTheirTurn + mWindowRect.height * 0.02f;
 							
 		                    GUI.Label(chLabelComplete, sysMain.langScript.Translate("matchcompleted")); 
 
@@ -1020,12 +1020,12 @@ public class GUIChess : MonoBehaviour
 					
 					if(rispostaAllaPrimaB)
 					{
-						blackOrwhite.speciesB = IntToLetter(indexSpecies);
+						boardInit.speciesB = IntToLetter(indexSpecies);
 				    	SwitchStatM(4);
 					}
 					else if(rispostaAllaPrimaW)
 					{
-						blackOrwhite.speciesW = IntToLetter(indexSpecies);
+						boardInit.speciesW = IntToLetter(indexSpecies);
 				    	SwitchStatM(4);						
 					}
 					else if(indexCustomBuy == 12)
@@ -1094,28 +1094,28 @@ public class GUIChess : MonoBehaviour
 	                // and the white branch sets the network opponent.
 	                if(mToggleFirst == false)
 	                {
-	                    blackOrwhite.speciesB = blackOrwhite.speciesW = IntToLetter(indexSpecies);
-	                    blackOrwhite.initialSelectedSide = -1;
+	                    boardInit.speciesB = boardInit.speciesW = IntToLetter(indexSpecies);
+	                    boardInit.initialSelectedSide = -1;
 	                    indexTargetCamAnd = indexTargetCam = 1;
-	                    blackOrwhite.tipeOfGame = 0;
+	                    boardInit.tipeOfGame = 0;
 						
 						if(challenge)
 						{
-							blackOrwhite.tipeOfGame = 1;
+							boardInit.tipeOfGame = 1;
 	                        StartCoroutine(allAndMore.Set(4));
 						}
 	                }
 	                else
 	                {
-	                    blackOrwhite.speciesW = blackOrwhite.speciesB = IntToLetter(indexSpecies);
-	                    blackOrwhite.initialSelectedSide = 1;
+	                    boardInit.speciesW = boardInit.speciesB = IntToLetter(indexSpecies);
+	                    boardInit.initialSelectedSide = 1;
 	                    indexTargetCamAnd = indexTargetCam = 0;
-	                    blackOrwhite.tipeOfGame = 0;
+	                    boardInit.tipeOfGame = 0;
 						
 						if(challenge)
 						{
-							blackOrwhite.tipeOfGame = 1;
-	                        blackOrwhite.networkOponent = myEnemyID;
+							boardInit.tipeOfGame = 1;
+	                        boardInit.networkOponent = myEnemyID;
 						}
 	                }
 					
@@ -1215,7 +1215,7 @@ public class GUIChess : MonoBehaviour
 		}		
 		else if(stat == s.challengeSelect7)
 		{
-			bool p = false;
+			bool startChallenge = false;
 			
 			GUI.BeginGroup(mWindowRect, string.Empty, mSkinAND.window);
 			scrollPosition = GUI.BeginScrollView(scrollRect, scrollPosition, scrollRectChSelect, true, false);
@@ -1224,15 +1224,15 @@ public class GUIChess : MonoBehaviour
 			
 			// Search runs only for text longer than 3 characters that changed since the last
 			// search. It also waits for 3 s of accumulated frame time and no running network load.
-			// len stores the length already searched.
-			if(len != findFriend.Length && findFriend.Length > 3 && !sysMain.networkScript.isLoading)	
+			// lenSearched stores the length already searched.
+			if(lenSearched != findFriend.Length && findFriend.Length > 3 && !sysMain.networkScript.isLoading)	
 			{
 				timerSearchFriend += Time.deltaTime;
 				
 				if(timerSearchFriend > 3f) 
 				{
 					timerSearchFriend = 0.0f;
-					len = findFriend.Length;
+					lenSearched = findFriend.Length;
 					
 					StartCoroutine(allAndMore.Set(5));
 				}	
@@ -1258,38 +1258,38 @@ public class GUIChess : MonoBehaviour
 							if(boolSound)
 								MasterAudio.FireCustomEvent("ClickOK");
 							
-							// p becomes true only if the chosen name matches no pending challenge;
+							// startChallenge becomes true only if the chosen name matches no pending challenge;
 							// a match shows the popup instead.
-							if(afi > 0 || uf > 0)
+							if(countMyTurn > 0 || countTheirTurn > 0)
 							{
-								p = true;
-								for(int j = 0; j < afi; j++)
+								startChallenge = true;
+								for(int j = 0; j < countMyTurn; j++)
 								{
 									if(sysMain.networkScript.friendsSuggest[i,1].ToString() == sysMain.networkScript.msgTo[j, 8].ToString())
 									{
 										popGUI.msg2Show.text =  sysMain.langScript.Translate("enemyalreadychallenged") + sysMain.networkScript.msgTo[j, 8].ToString() + "\n" + sysMain.langScript.Translate("waitAnswerFrom");
 										popGUI.Set(pop.empty);
-										p = false;
+										startChallenge = false;
 									}
 								}
 								
-								for(int j = 0; j < uf; j++)
+								for(int j = 0; j < countTheirTurn; j++)
 								{
 									if(sysMain.networkScript.friendsSuggest[i,1].ToString() == sysMain.networkScript.msgFrom[j, 8].ToString())
 									{
 										popGUI.msg2Show.text =  sysMain.langScript.Translate("enemyalreadychallenged") + sysMain.networkScript.msgFrom[j, 8].ToString() + "\n" + sysMain.langScript.Translate("waitAnswerFrom");
 										popGUI.Set(pop.empty);										
-										p = false;
+										startChallenge = false;
 									}
 								}
 							}
 							else
 							{
-								p = true;
+								startChallenge = true;
 							}
 						}
 						
-						if(p)
+						if(startChallenge)
 						{
 							challenge = true;	
 							SwitchStatM(s.play30);	
@@ -1299,7 +1299,7 @@ public class GUIChess : MonoBehaviour
 							
 							StartCoroutine(allAndMore.Set(10));
 							// Only the clicked row starts a challenge.
-							p = false;
+							startChallenge = false;
 						}		
 					}
 				}
@@ -1344,7 +1344,7 @@ public class GUIChess : MonoBehaviour
 					if(boolSound)
 						MasterAudio.FireCustomEvent("ClickOK");
 
-                    blackOrwhite.memStatusString = playerStatus;
+                    boardInit.memStatusString = playerStatus;
                     SwitchStatM(s.sidegui4);
                 }
                 else if (GUI.Button(rectPlayNew, makeNew))
@@ -1623,12 +1623,12 @@ public class GUIChess : MonoBehaviour
             }
             else
             {
-                GUI.Box(rectSideBox, stringLabelSide[blackOrwhite.initialSelectedSide == -1 ? 1 - index : index]);
+                GUI.Box(rectSideBox, stringLabelSide[boardInit.initialSelectedSide == -1 ? 1 - indexLabelSide : indexLabelSide]);
                 rectSideBox.height = percHeight * 11.5f;
             }   
-			if(!blackOrwhite.textChessMate)
+			if(!boardInit.textChessMate)
 			{
-                if (GUI.Button(rectAbb, surrender) && !blackOrwhite.waitForAnimationMove)
+                if (GUI.Button(rectAbb, surrender) && !boardInit.waitForAnimationMove)
 				{
 					if(boolSound)
 						MasterAudio.FireCustomEvent("ClickOK");
@@ -1639,14 +1639,14 @@ public class GUIChess : MonoBehaviour
 
             if (GUI.Button(rectSave, backToMenu))
             {
-				if(!blackOrwhite.waitForAnimationMove)
+				if(!boardInit.waitForAnimationMove)
 				{
 					if(boolSound)
 						MasterAudio.FireCustomEvent("ClickOK");
 
 	                // Leaving for the menu asks for confirmation only when a move has been
 	                // recorded; otherwise a different popup is shown.
-	                if (blackOrwhite.memStatusString != string.Empty)
+	                if (boardInit.memStatusString != string.Empty)
 	                    popGUI.Set(pop.backToMenu);
 	                else
 	                    popGUI.Set(pop.makeFirstMove);
@@ -1654,7 +1654,7 @@ public class GUIChess : MonoBehaviour
             }
             else if (GUI.Button(rectReplay, replay))
             {
-				if(!blackOrwhite.waitForAnimationMove)
+				if(!boardInit.waitForAnimationMove)
 				{
 					if(boolSound)
 						MasterAudio.FireCustomEvent("ClickOK");
@@ -1662,16 +1662,16 @@ public class GUIChess : MonoBehaviour
 	                // Replay needs a recorded status string, no running move animation, and
 	                // canReplay. The decode must run before the meshes are destroyed and the
 	                // replay starts.
-	                if (blackOrwhite.memStatusString.Length > 0 && !blackOrwhite.waitForAnimationMove && blackOrwhite.canReplay)
+	                if (boardInit.memStatusString.Length > 0 && !boardInit.waitForAnimationMove && boardInit.canReplay)
 	                {
-	                    blackOrwhite.DecodeStatusString();
-                        blackOrwhite.DestroyInGameMesh();
-	                    blackOrwhite.ReplayCacca();
+	                    boardInit.DecodeStatusString();
+                        boardInit.DestroyInGameMesh();
+	                    boardInit.ReplayLastMove();
 	                }
 				}
                     
             }
-            else if (GUI.Button(rectSwitchCam, string.Empty,mSkinAND.customStyles[0]) && !blackOrwhite.waitForAnimationMove)
+            else if (GUI.Button(rectSwitchCam, string.Empty,mSkinAND.customStyles[0]) && !boardInit.waitForAnimationMove)
             {
 				if(boolSound)
 					MasterAudio.FireCustomEvent("ClickOK");
@@ -1698,13 +1698,13 @@ public class GUIChess : MonoBehaviour
         {
 		case 0:
 			cameraTop.camera.enabled = false;		
-			oGUI = cameArmyOn = right12 = false;
+			oGUI = cameArmyOn = sideGuiOn = false;
 
 			// Home state for registered users: resets the board, brings back fog and the menu
 			// camera path, and turns off game-only flags.
 			goto default;
 		case 1:
-            blackOrwhite.ResetBoard();
+            boardInit.ResetBoard();
 			
 			nebbia.SetActive (true);
 			nebbia2.SetActive (true);
@@ -1716,7 +1716,7 @@ public class GUIChess : MonoBehaviour
 			cameraSide2D.camera.enabled = false; 
 			cameraPath.SetActive(true);
 			
-			bLerp = blackOrwhite.enabled = right12 = magn = challenge = cameArmyOn = false;
+			bLerp = boardInit.enabled = sideGuiOn = camOnTarget = challenge = cameArmyOn = false;
 			oGUI = true;
 			getPref.GetPP();
 			
@@ -1731,8 +1731,8 @@ public class GUIChess : MonoBehaviour
 			// here as well.
 			if(guestBool)
 			{
-				blackOrwhite.ResetBoard();
-				blackOrwhite.enabled = false;
+				boardInit.ResetBoard();
+				boardInit.enabled = false;
 				
 				cameraSide.camera.enabled = true; 
 				cameraTop.camera.enabled = false; 
@@ -1757,7 +1757,7 @@ public class GUIChess : MonoBehaviour
 				allKings.transform.Find("B" + IntToLetter(indexSpecies) + "king").gameObject.SetActive (true);
 			}
 			
-			right12 = bLerp = magn = false;
+			sideGuiOn = bLerp = camOnTarget = false;
 			cameArmyOn = oGUI = true;			
 			indexSpecies = 0;
 			
@@ -1793,7 +1793,7 @@ public class GUIChess : MonoBehaviour
 			
 			cameArmyOn = oGUI = false;
 			bLerp = true;
-			right12 = true;
+			sideGuiOn = true;
 
 			goto default;
 		case 5:
@@ -1816,7 +1816,7 @@ public class GUIChess : MonoBehaviour
 		case 7:
 			// The prefilled search text counts as already searched, so no search fires until it is
 			// edited.
-			len = findFriend.Length;
+			lenSearched = findFriend.Length;
 			challenge = true;
 			cameArmyOn = false;
 			

@@ -9,8 +9,8 @@ public class Intro : MonoBehaviour
 	public string videoName;
 	
 	private bool playedText, playedLogo, playedBeldedor, once;
-	private Texture2D whiteText;
-	private Rect loSize, lofaSize;
+	private Texture2D whiteTexture;
+	private Rect logoRect, logoLargeRect;
 	/// <summary>
 	/// timer holds the full logo and text for 1.5 seconds before they fade out.
 	/// </summary>
@@ -21,14 +21,14 @@ public class Intro : MonoBehaviour
 	{
 		sysScript= GameObject.Find( "zSystem" ).GetComponent< SystemaScript > ();
 		useGUILayout = false;
-		whiteText = new Texture2D(1, 1);
-		whiteText.SetPixel(1,1, Color.white);
-		whiteText.Apply();
+		whiteTexture = new Texture2D(1, 1);
+		whiteTexture.SetPixel(1,1, Color.white);
+		whiteTexture.Apply();
 		
 		// This is a square 30% of screen height, centred. On a 1920x1080 screen it is 324 px at
 		// (798, 378).
-		loSize = new Rect (Screen.width * 0.5f - Screen.height *0.15f, Screen.height * 0.5f - Screen.height * 0.15f, Screen.height * 0.3f, Screen.height * 0.3f);
-		lofaSize = new Rect (Screen.width * 0.5f - Screen.height * 0.25f, Screen.height * 0.5f - Screen.height * 0.25f, Screen.height * 0.5f, Screen.height * 0.5f);
+		logoRect = new Rect (Screen.width * 0.5f - Screen.height *0.15f, Screen.height * 0.5f - Screen.height * 0.15f, Screen.height * 0.3f, Screen.height * 0.3f);
+		logoLargeRect = new Rect (Screen.width * 0.5f - Screen.height * 0.25f, Screen.height * 0.5f - Screen.height * 0.25f, Screen.height * 0.5f, Screen.height * 0.5f);
 		StartCoroutine (EndOfFrameDelay());
 	}
 
@@ -92,15 +92,15 @@ public class Intro : MonoBehaviour
 	{
 		sysScript.sysGui.GuiEnabling();
 		GUI.color = new Color(1,1,1,alphaWhite);
-		GUI.DrawTextureWithTexCoords(new Rect(0,0,Screen.width,Screen.height),whiteText, new Rect(0,0,1f, 1f));
+		GUI.DrawTextureWithTexCoords(new Rect(0,0,Screen.width,Screen.height),whiteTexture, new Rect(0,0,1f, 1f));
 		
 		GUI.color = new Color(1,1,1,alphaLogo);
 		// The top half of the texture is the logo and the bottom half is the text, both drawn in
 		// the same rect.
-		GUI.DrawTextureWithTexCoords(loSize,logoTelbeTor, new Rect(0,0.5f,1f, 0.5f));
+		GUI.DrawTextureWithTexCoords(logoRect,logoTelbeTor, new Rect(0,0.5f,1f, 0.5f));
 
 		GUI.color = new Color(1,1,1,alphaText);
-		GUI.DrawTextureWithTexCoords(loSize,logoTelbeTor, new Rect(0,0f,1f, 0.5f));
+		GUI.DrawTextureWithTexCoords(logoRect,logoTelbeTor, new Rect(0,0f,1f, 0.5f));
 	}
 
 	

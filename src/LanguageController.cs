@@ -60,8 +60,8 @@ public class LanguageController : MonoBehaviour
 				}
 			}
 			bool isref = false;
-			foreach (KeyValuePair <string, JSONNode> JSON in allTranslation) {
-				if (JSON.Key.ToString () == lang) {
+			foreach (KeyValuePair <string, JSONNode> entry in allTranslation) {
+				if (entry.Key == lang) {
 					isref = true;
 				}
 			}

@@ -54,12 +54,12 @@ public class NetworkGalvalixBased : MonoBehaviour
 
         string url = daUrl + "checkconnection.html";
         WWW wwwcheck = new WWW(url);
-        int cooo = 0;
+        int checks = 0;
         // Polls every 0.5 s for at most 11 checks, about 5.5 s.
-        while (wwwcheck.isDone == false && cooo <= 10){if(debug){Debug.Log(cooo);}yield return new WaitForSeconds(0.5f);cooo++;}
+        while (wwwcheck.isDone == false && checks <= 10){if(debug){Debug.Log(checks);}yield return new WaitForSeconds(0.5f);checks++;}
         // A reply within 5 checks sets the connection state; a slower reply, or none, counts as
         // offline.
-        if (cooo < 5)
+        if (checks < 5)
         {
             yield return wwwcheck;
             if (wwwcheck.error != null)
@@ -466,11 +466,11 @@ public class NetworkGalvalixBased : MonoBehaviour
                     Debug.Log(ajaxsync);
                 }
 
-                int fr = ajaxsync["msg"].Count;
+                int suggestCount = ajaxsync["msg"].Count;
                 // Each suggestion row keeps only the first three positional values, with the
                 // quotes removed.
-                this.friendsSuggest = new string[fr,3];
-                for (int i = 0; i < fr; i++)
+                this.friendsSuggest = new string[suggestCount,3];
+                for (int i = 0; i < suggestCount; i++)
                 {
                     this.friendsSuggest[i,0] = ajaxsync["msg"][i][0].ToString().Replace("\"", string.Empty);
                     this.friendsSuggest[i,1] = ajaxsync["msg"][i][1].ToString().Replace("\"", string.Empty);

@@ -45,13 +45,13 @@ public class NetworkGalvalixLogin : MonoBehaviour {
 	}
 
 	public void BlankUser(){
-		string[] mee = new string[5];
-			mee[0] = ppScript.GetString("player_email");
-			mee[1] = ppScript.GetString("player_name");
-			mee[2] = ppScript.GetString("player_password");
-			mee[3] = ppScript.GetString("player_social");
-			mee[4] = ppScript.GetString("player_avatar");
-		SetCurrentUser(mee);
+		string[] savedUser = new string[5];
+			savedUser[0] = ppScript.GetString("player_email");
+			savedUser[1] = ppScript.GetString("player_name");
+			savedUser[2] = ppScript.GetString("player_password");
+			savedUser[3] = ppScript.GetString("player_social");
+			savedUser[4] = ppScript.GetString("player_avatar");
+		SetCurrentUser(savedUser);
 	}
 	
 	public void SetCurrentUser(string[] info){

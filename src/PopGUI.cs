@@ -8,7 +8,7 @@ public class PopGUI : MonoBehaviour {
 
 	void Start () {
 		g = GetComponent<GUIChess>();
-		init = g.blackOrwhite;
+		init = g.boardInit;
 		sysMain = g.sysMain;
 	}
 

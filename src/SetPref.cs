@@ -16,11 +16,11 @@ public class SetPref : MonoBehaviour {
 	/// <summary>
 	/// Saves a group of preferences and reloads them.
 	/// </summary>
-	/// <param name='gg'>
+	/// <param name='group'>
 	/// The group of preferences to save.
 	/// </param>
-	public void SetPP (int gg) {
-		switch(gg)
+	public void SetPP (int group) {
+		switch(group)
 		{
 		case 2:		//2 are settings -> sound music and ai strength
 			s.ppScript.SetBool("music", g.boolMusic);
@@ -44,16 +44,16 @@ public class SetPref : MonoBehaviour {
 			
 		case 5:// refuse the challenge
 			// Restores the status that was kept in memStatusString.
-			s.ppScript.SetString("player_status", g.blackOrwhite.memStatusString, true);
+			s.ppScript.SetString("player_status", g.boardInit.memStatusString, true);
 			break;
 			
 		case 6:
 			// msgSendTo takes memStatusString, the same value group 5 writes to player_status.
-			s.ppScript.SetString("msgSendTo", g.blackOrwhite.memStatusString);
-			s.ppScript.SetString("networkID", g.blackOrwhite.networkID);
-			s.ppScript.SetString("networkFrom",  g.blackOrwhite.networkFrom);
-			s.ppScript.SetString("networkTo",  g.blackOrwhite.networkTo);
-			s.ppScript.SetString("networkTitle",  g.blackOrwhite.networkTitle, true);
+			s.ppScript.SetString("msgSendTo", g.boardInit.memStatusString);
+			s.ppScript.SetString("networkID", g.boardInit.networkID);
+			s.ppScript.SetString("networkFrom",  g.boardInit.networkFrom);
+			s.ppScript.SetString("networkTo",  g.boardInit.networkTo);
+			s.ppScript.SetString("networkTitle",  g.boardInit.networkTitle, true);
 			break;
 
 		case 7:

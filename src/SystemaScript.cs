@@ -42,7 +42,7 @@ public class SystemaScript : MonoBehaviour
 	#region VARIABILI PRIVATE
 
 	// da gestire esternamente
-	private Texture2D avato;
+	private Texture2D avatarTexture;
 	private Texture2D[] testAvatars;
 
 	#endregion
@@ -440,7 +440,7 @@ public class SystemaScript : MonoBehaviour
 		
 		yield return www;
 		
-		avato = www.texture;
+		avatarTexture = www.texture;
 	}
 	
 	/// <summary>
