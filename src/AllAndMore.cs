@@ -53,12 +53,12 @@ public class AllAndMore : MonoBehaviour {
 					
 					// An empty username sends the user to state 11 instead of 1.
 					if (g.changeUsername == string.Empty) {
-						g.SwitchStatM(11);
+						g.SwitchStatM(GUIChess.s.chooseYourNick11);
 					} else {
-						g.SwitchStatM(1);
+						g.SwitchStatM(GUIChess.s.challenge1);
 					}
 				} else {
-					g.popGUI.Set(4);
+					g.popGUI.Set(GUIChess.pop.loginWrong);
 				}
 			}
 			#endregion
@@ -292,7 +292,7 @@ public class AllAndMore : MonoBehaviour {
 					                                                    ));
 				}
 				setPref.SetPP(4);
-				g.SwitchStatM(1);
+				g.SwitchStatM(GUIChess.s.challenge1);
 				g.statusMsg = "1";
 			}
 			#endregion
@@ -303,19 +303,19 @@ public class AllAndMore : MonoBehaviour {
 				g.myID = sys.loginScript.login_user;
 				g.changeUsername = sys.loginScript.currentUser.username;
 				if (g.changeUsername == string.Empty) {
-					g.SwitchStatM(11);
+					g.SwitchStatM(GUIChess.s.chooseYourNick11);
 				} else {
-					g.SwitchStatM(1);
+					g.SwitchStatM(GUIChess.s.challenge1);
 				}
 				
 			}
 			#endregion
 		} else {
 			UnityEngine.Debug.Log("SUCA");
-			g.popGUI.Set(2);
+			g.popGUI.Set(GUIChess.pop.noConnection);
 			// When offline, the user is sent back to state 0 only if there is no successful login.
 			if (!sys.loginScript.login_ok) {
-				g.SwitchStatM(0);
+				g.SwitchStatM(GUIChess.s.login0);
 			}
 		}
 		

@@ -438,7 +438,7 @@ public class BoardInit : MonoBehaviour
 		// The code as the opponent (the message's receiver) reads it: 2 lost, 3 won, 4 draw.
 		if (tipeOfGame == 1)
 			guiChess.statusMsg = !mate ? "4" : (lost ? "3" : "2");
-		guiChess.popGUI.Set(14);
+		guiChess.popGUI.Set(GUIChess.pop.statMatch);
 	}//CheckGameOver
 
 	// After DecodeStatusString and DestroyInGameMesh: the pieces again, then the last move slowed down.

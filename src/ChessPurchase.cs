@@ -40,7 +40,7 @@ public class ChessPurchase : MonoBehaviour{
 			if(s.inappProds != null && inappProdArray.Length > 0){
 				s.inapp.BuyProduct(inappProdArray[whatApp].id, gameObject);
 			}else{
-				g.popGUI.Set(17);
+				g.popGUI.Set(GUIChess.pop.noConnection2);
 			}
 		}else{
 			Debug.LogError("Scelta acquisto non valida");
@@ -57,7 +57,7 @@ public class ChessPurchase : MonoBehaviour{
 				if(result.product.id == inappProdArray[i].id){
 					g.setPref.SetPP(7);		g.getPref.ChkArmyUnlocked();
 						
-					g.SwitchStatM(1);
+					g.SwitchStatM(GUIChess.s.challenge1);
 					g.indexSpecies = g.indexButBuy = g.indexCustomBuy = 0;
 				}
 			}

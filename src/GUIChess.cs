@@ -375,7 +375,7 @@ public class GUIChess : MonoBehaviour
 		if(sysMain.ppScript.GetString ("player_email", false) != string.Empty)
 			StartCoroutine(allAndMore.Set(0));			
 		else		
-			SwitchStatM(0);
+			SwitchStatM(s.login0);
 	}
 	
 	#endregion
@@ -412,12 +412,12 @@ public class GUIChess : MonoBehaviour
 		{
 			if(guestBool == false)
 			{
-				SwitchStatM(1);
+				SwitchStatM(s.challenge1);
 				timerCheckMsg = 1000;
 			}			
             else
             {
-                SwitchStatM(30);
+                SwitchStatM(s.play30);
 			}
 		    
             if(boolSound)
@@ -425,7 +425,7 @@ public class GUIChess : MonoBehaviour
 		}
 		else if(GUI.Button(rectShop, store))
 		{
-			SwitchStatM(10);
+			SwitchStatM(s.shop10);
 
 			if(boolSound)
 				MasterAudio.FireCustomEvent("ClickOK");
@@ -956,7 +956,7 @@ public class GUIChess : MonoBehaviour
 			}
 			else if(GUI.Button(rectCredits, credits))
 			{
-				SwitchStatM(14);
+				SwitchStatM(s.credits14);
 				
 				if(boolSound)
 					MasterAudio.FireCustomEvent("ClickOK");
@@ -1021,15 +1021,15 @@ public class GUIChess : MonoBehaviour
 					if(rispostaAllaPrimaB)
 					{
 						boardInit.speciesB = IntToLetter(indexSpecies);
-				    	SwitchStatM(4);
+				    	SwitchStatM(s.sidegui4);
 					}
 					else if(rispostaAllaPrimaW)
 					{
 						boardInit.speciesW = IntToLetter(indexSpecies);
-				    	SwitchStatM(4);						
+				    	SwitchStatM(s.sidegui4);						
 					}
 					else if(indexCustomBuy == 12)
-						SwitchStatM(31);
+						SwitchStatM(s.play31);
 					else
 					{
 						if(!guestBool)
@@ -1311,7 +1311,7 @@ public class GUIChess : MonoBehaviour
 
 				
 				StartCoroutine(allAndMore.Set(1));
-				SwitchStatM(30);
+				SwitchStatM(s.play30);
 			}
 			else if(GUI.Button(rectMyFriend, stringFriendsList))
             {
@@ -1319,7 +1319,7 @@ public class GUIChess : MonoBehaviour
 					MasterAudio.FireCustomEvent("ClickOK");
 
                 
-                SwitchStatM(12);
+                SwitchStatM(s.friendList12);
 			}
 			else if(GUI.Button(chSTButtonBack, stringBack))
             {
@@ -1463,7 +1463,7 @@ public class GUIChess : MonoBehaviour
 					      if (changeUsername.Length > 3)
                           {
                               StartCoroutine(allAndMore.Set(6));
-                              SwitchStatM(1);
+                              SwitchStatM(s.challenge1);
                           }
 				}
 			}
@@ -1696,14 +1696,14 @@ public class GUIChess : MonoBehaviour
 		
 		switch (a)
         {
-		case 0:
+		case s.login0:
 			cameraTop.camera.enabled = false;		
 			oGUI = cameArmyOn = sideGuiOn = false;
 
 			// Home state for registered users: resets the board, brings back fog and the menu
 			// camera path, and turns off game-only flags.
 			goto default;
-		case 1:
+		case s.challenge1:
             boardInit.ResetBoard();
 			
 			nebbia.SetActive (true);
@@ -1721,11 +1721,11 @@ public class GUIChess : MonoBehaviour
 			getPref.GetPP();
 			
 			goto default;
-		case 2:
+		case s.settings2:
 			cameArmyOn = false;
 			goto default;
 			
-		case 30:
+		case s.play30:
 			
 			// Guests arrive here without passing state 1, so the board and menu cameras are reset
 			// here as well.
@@ -1763,7 +1763,7 @@ public class GUIChess : MonoBehaviour
 			
 			goto default;
 			
-		case 31:
+		case s.play31:
 			flagSwitchPos = true;
 			
 			// The W king is placed on the B king's spot so the side screen shows either one in the
@@ -1773,13 +1773,13 @@ public class GUIChess : MonoBehaviour
 			cameArmyOn = true;
 			goto default;
 			
-		case 32:
+		case s.play32:
 			cameArmyOn = false;
 			goto default;
 		
 		// Board view: side and top cameras on, menu path off. The camera then moves toward the
 		// side target through bLerp.
-		case 4:
+		case s.sidegui4:
 			
 			selCamSide = cameraSide;
 			selRaycastCam = cameraSide;
@@ -1796,7 +1796,7 @@ public class GUIChess : MonoBehaviour
 			sideGuiOn = true;
 
 			goto default;
-		case 5:
+		case s.sidegui5:
 	
 			selCamSide = cameraSide2D;
 			selRaycastCam = cameraTop2D;
@@ -1808,12 +1808,12 @@ public class GUIChess : MonoBehaviour
 			
 			goto default;
 		
-		case 6:
+		case s.SignIn6:
 			stat = a;
 			
 			break;
 			
-		case 7:
+		case s.challengeSelect7:
 			// The prefilled search text counts as already searched, so no search fires until it is
 			// edited.
 			lenSearched = findFriend.Length;
@@ -1822,32 +1822,32 @@ public class GUIChess : MonoBehaviour
 			
 			goto default;
 		  
-		case 8:
+		case s.resume8:
 			goto default;
 			
-		case 9:
+		case s.statistics9:
 			cameArmyOn = false;
 			getPref.RefreshStat();			
             goto default;
 			
-		case 10:
+		case s.shop10:
 			// The shop opens on species 1 because its arrows only allow 1 and 2.
 			indexSpecies = 1;
 			cameArmyOn = true;
 			
 			goto default;
-		case 11:
+		case s.chooseYourNick11:
 			goto default;
 			
-		case 12:
+		case s.friendList12:
 			StartCoroutine(allAndMore.Set(7));
 			goto default;
 			
-		case 13:
+		case s.remindPass13:
 			changePassword = string.Empty;
 			goto default;
 		
-		case 14:
+		case s.credits14:
 			goto default;
 		default:
 			stat = a;

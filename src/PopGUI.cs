@@ -27,97 +27,97 @@ public class PopGUI : MonoBehaviour {
 	public  void Set (int p) {
 		switch(p)
 		{
-		case 0:
+		case GUIChess.pop.welcome:
 			msg2Show.text = sysMain.langScript.Translate("welcome");
 			ok2Show.text = sysMain.langScript.Translate("ok");
 			// With no target object and an empty callback name, the popup only shows the message
 			// and its single button.
 			sysMain.sysGui.OpenPopup(msg2Show,null,null,null,string.Empty, ok2Show);
 			break;
-		case 1:// not available
+		case GUIChess.pop.notDisponible:// not available
 			msg2Show.text = sysMain.langScript.Translate("notAvailable");
 			ok2Show.text = sysMain.langScript.Translate("ok");
 			sysMain.sysGui.OpenPopup(msg2Show,null,null,null,string.Empty, ok2Show);
 			break;
-		case 2:// no connection
+		case GUIChess.pop.noConnection:// no connection
 			msg2Show.text = sysMain.langScript.Translate("noconnection");
 			no2Show.text = sysMain.langScript.Translate("no");
 			ok2Show.text = sysMain.langScript.Translate("retry");
 			// Here "retry" is the confirm button and "no" just closes the popup.
 			sysMain.sysGui.OpenPopup(msg2Show,null,ok2Show,gameObject,"retry",no2Show);
 			break;
-		case 3:// challenging, waiting for the answer
+		case GUIChess.pop.challenged:// challenging, waiting for the answer
 			// The enemy name is placed between two translated fragments, so those fragments must
 			// carry their own spacing.
 			msg2Show.text = sysMain.langScript.Translate("challenging") + g.myEnemyName + sysMain.langScript.Translate("waitAnswer");
 			ok2Show.text = sysMain.langScript.Translate("ok");
 			sysMain.sysGui.OpenPopup(msg2Show,null,null,gameObject,"comeback", ok2Show);
 			break;
-		case 4://login wrong
+		case GUIChess.pop.loginWrong://login wrong
 			msg2Show.text = sysMain.langScript.Translate("loginwrong");
 			ok2Show.text = sysMain.langScript.Translate("ok");
 			sysMain.sysGui.OpenPopup(msg2Show,null,null, gameObject, "login", ok2Show);
 			break;
-		case 5:// exit
+		case GUIChess.pop.surrender:// exit
 			msg2Show.text = sysMain.langScript.Translate("sureLeaving");
 			ok2Show.text = sysMain.langScript.Translate("ok");
 			no2Show.text = sysMain.langScript.Translate("no");
 			sysMain.sysGui.OpenPopup(msg2Show,null,ok2Show,gameObject, "surrender", no2Show);
 			break;
-		case 6:// back to menu
+		case GUIChess.pop.backToMenu:// back to menu
 			msg2Show.text = sysMain.langScript.Translate("sendBackToMenu");
 			ok2Show.text = sysMain.langScript.Translate("ok");
 			no2Show.text = sysMain.langScript.Translate("no");
 			sysMain.sysGui.OpenPopup(msg2Show,null,ok2Show,gameObject, "backtomenu", no2Show);
 			break;
-		case 7://wrong mail
+		case GUIChess.pop.invalidMail://wrong mail
 			msg2Show.text = sysMain.langScript.Translate("validMail");
 			ok2Show.text = sysMain.langScript.Translate("ok");
 			sysMain.sysGui.OpenPopup(msg2Show,null,null,null,string.Empty, ok2Show);
 			break;
-		case 8://buy army
+		case GUIChess.pop.buyArmy://buy army
 			msg2Show.text = sysMain.langScript.Translate("buyArmy");
 			ok2Show.text = sysMain.langScript.Translate("ok");
 			no2Show.text = sysMain.langScript.Translate("no");
 			sysMain.sysGui.OpenPopup(msg2Show,null,ok2Show,gameObject,"armyBuyed", no2Show);
 			break;
-		case 9:// back to menu
+		case GUIChess.pop.sendMsg:// back to menu
 			msg2Show.text = sysMain.langScript.Translate("moveSendBackToMenu");
 			ok2Show.text = sysMain.langScript.Translate("ok");
 			no2Show.text = sysMain.langScript.Translate("no");
 			sysMain.sysGui.OpenPopup(msg2Show,null,ok2Show,gameObject,"comeback", no2Show);
 			break;
-		case 10://password sent
+		case GUIChess.pop.emailSended://password sent
 			msg2Show.text = sysMain.langScript.Translate("passwordSent");
 			ok2Show.text = sysMain.langScript.Translate("ok");
 			sysMain.sysGui.OpenPopup(msg2Show,null,null,null,string.Empty, ok2Show);
 			break;
-		case 12:// wait answer from popup
+		case GUIChess.pop.waitAnswer:// wait answer from popup
 			msg2Show.text = sysMain.langScript.Translate("waitAnswerFrom");
 			ok2Show.text = sysMain.langScript.Translate("ok");
 			sysMain.sysGui.OpenPopup(msg2Show,null,null,null,string.Empty, ok2Show);
 			break;
-		case 13:// account guest
+		case GUIChess.pop.accountGuest:// account guest
 			msg2Show.text = sysMain.langScript.Translate("accountguest");
 			ok2Show.text = sysMain.langScript.Translate("ok");
 			sysMain.sysGui.OpenPopup(msg2Show,null,null,null,string.Empty, ok2Show);
 			break;
-		case 14:// popup on the go to say sometihing to user
+		case GUIChess.pop.statMatch:// popup on the go to say sometihing to user
 			msg2Show.text = init.message2show;
 			ok2Show.text = sysMain.langScript.Translate("ok");
 			sysMain.sysGui.OpenPopup(msg2Show,null,null,null,string.Empty, ok2Show);
 			break;
-		case 15:// its your turn
+		case GUIChess.pop.empty:// its your turn
 			// Case 15 leaves msg2Show.text as already set, so the caller must fill it first.
 			ok2Show.text = sysMain.langScript.Translate("ok");
 			sysMain.sysGui.OpenPopup(msg2Show,null,null,null,string.Empty, ok2Show);
 			break;
-		case 16:// make your first move, you're black
+		case GUIChess.pop.makeFirstMove:// make your first move, you're black
 			msg2Show.text = sysMain.langScript.Translate("makefirstmove");
 			ok2Show.text = sysMain.langScript.Translate("ok");
 			sysMain.sysGui.OpenPopup(msg2Show,null,null,null,string.Empty, ok2Show );
 			break;
-		case 17:// no connnection - in game popup
+		case GUIChess.pop.noConnection2:// no connnection - in game popup
 			msg2Show.text = sysMain.langScript.Translate("noconnection");
 			ok2Show.text = sysMain.langScript.Translate("ok");
 			sysMain.sysGui.OpenPopup(msg2Show,null,null,null,string.Empty, ok2Show);
@@ -150,19 +150,19 @@ public class PopGUI : MonoBehaviour {
 			}else{
 				// Group 3 clears player_status before leaving a game that is not a challenge.
 				g.setPref.SetPP(3);
-				if(g.guestBool){g.SwitchStatM(30);}else{g.SwitchStatM(1); g.timerCheckMsg = 1000;}
+				if(g.guestBool){g.SwitchStatM(GUIChess.s.play30);}else{g.SwitchStatM(GUIChess.s.challenge1); g.timerCheckMsg = 1000;}
 			}
 			break;
 		case "backtomenu":
 			if(!g.challenge){// not challenging anyone
 				g.setPref.SetPP(5);
 				if(g.guestBool){
-					g.SwitchStatM(30);
+					g.SwitchStatM(GUIChess.s.play30);
 					// A guest who finished the game also has the status cleared after it was
 					// restored by group 5.
 					if(init.finito){	g.setPref.SetPP(3);	}
 				}else{
-					g.SwitchStatM(1);
+					g.SwitchStatM(GUIChess.s.challenge1);
 					if(init.finito){	g.setPref.SetPP(3);	}
 					g.timerCheckMsg = 1000;
 				}
@@ -175,7 +175,7 @@ public class PopGUI : MonoBehaviour {
 			break;
 		case "comeback":
 			g.setPref.SetPP(4);
-			g.SwitchStatM(1);
+			g.SwitchStatM(GUIChess.s.challenge1);
 			g.timerCheckMsg = 1000;
 			break;
 		case "armyBuyed":
@@ -185,12 +185,12 @@ public class PopGUI : MonoBehaviour {
 			}else{
 				// If the store purchase path reports false, the in-game no-connection popup is
 				// shown instead.
-				Set(17);
+				Set(GUIChess.pop.noConnection2);
 			}
 			
 			break;
 		case "login":
-			g.SwitchStatM(0);
+			g.SwitchStatM(GUIChess.s.login0);
 			break;
 		default:
 			g.timerCheckMsg = 1000;
