@@ -82,7 +82,6 @@ public class AllAndMore : MonoBehaviour {
 				//ELIMINIAMO i messaggi vecchi
 				if (!deleteOldMsg) {
 					deleteOldMsg = true;
-					string newBulk = string.Empty;
 					yield return StartCoroutine(sys.networkScript.ReadMessages("1", 10));
 					
 					// Length of a two-dimensional array counts every cell, so dividing by 10 gives
@@ -114,7 +113,7 @@ public class AllAndMore : MonoBehaviour {
 						i++;
 					}
 					
-					newBulk = string.Join(",", msgOld);
+					string newBulk = string.Join(",", msgOld);
 					
 					if (newBulk.Trim(',').Length > 0) {
 						yield return StartCoroutine(sys.networkScript.DeleteBulkMessages(newBulk));

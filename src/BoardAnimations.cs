@@ -91,8 +91,7 @@ public class BoardAnimations : MonoBehaviour {
 		//delete the others
 		DestroyPossible();
 		
-		string move = C0.c0_get_next_moves();
-		string[] total = move.Split(new char [] {','});
+		string[] total = C0.c0_get_next_moves().Split(new char [] {','});
 		
 		foreach (string one in total) {
 			
@@ -106,8 +105,7 @@ public class BoardAnimations : MonoBehaviour {
 	}
 	
 	private void DestroyPossible() {
-		GameObject[] pm = GameObject.FindGameObjectsWithTag("toDestroy");
-		foreach (GameObject one in pm) {
+		foreach (GameObject one in GameObject.FindGameObjectsWithTag("toDestroy")) {
 			Destroy(one);
 		}
 	}

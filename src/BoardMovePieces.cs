@@ -294,31 +294,30 @@ public class BoardMovePieces : MonoBehaviour
 					// to the remote opponent below.
 					BInit.WriteStatusString(BInit.pieceSelected + "," + nameObj);//azzarda la mossa backup
 					
-					string buddyManKilled = strret;
-					if (buddyManKilled.Length > 0)
+					if (strret.Length > 0)
 					{
 						manKilled = true;
 						systema.ppScript.SetInt("killedPieces", systema.ppScript.GetInt("killedPieces", false) + 1);
 						// The second character of the piece code gives its type. A king capture is
 						// not counted separately.
-						if ( buddyManKilled.Substring(1, 1)  == "p") //pawn
+						if ( strret.Substring(1, 1)  == "p") //pawn
 						{
 							systema.ppScript.SetInt("killedPawn", systema.ppScript.GetInt("killedPawn", false) + 1);
 						}else
-							if ( buddyManKilled.Substring(1, 1)  == "Q") //queen
+							if ( strret.Substring(1, 1)  == "Q") //queen
 							{
 								systema.ppScript.SetInt("killedQueen", systema.ppScript.GetInt("killedQueen", false) + 1);
 							}
 							else
-								if ( buddyManKilled.Substring(1, 1)  == "R") //rook
+								if ( strret.Substring(1, 1)  == "R") //rook
 								{
 									systema.ppScript.SetInt("killedRook", systema.ppScript.GetInt("killedRook", false) + 1);
 								}else
-									if ( buddyManKilled.Substring(1, 1)  == "B") //bishop
+									if ( strret.Substring(1, 1)  == "B") //bishop
 									{
 										systema.ppScript.SetInt("killedBishop", systema.ppScript.GetInt("killedBishop", false) + 1);
 									}else
-										if ( buddyManKilled.Substring(1, 1)  == "N") //knight
+										if ( strret.Substring(1, 1)  == "N") //knight
 										{
 											systema.ppScript.SetInt("killedKnight", systema.ppScript.GetInt("killedKnight", false) + 1);
 										}
@@ -354,8 +353,7 @@ public class BoardMovePieces : MonoBehaviour
 		// For example "e7-e5" gives "e7" and "e5". A shorter string throws.
 		string cFrom = BInit.answer.Substring(0, 2);
 		string cTo = BInit.answer.Substring(3, 2);
-		string tmpStr = C0.c0_D_what_at(C0.c0_D_taken_at(cFrom, cTo));
-		BInit.animPieceClicked = tmpStr;
+		BInit.animPieceClicked = C0.c0_D_what_at(C0.c0_D_taken_at(cFrom, cTo));
 		BInit.WriteStatusString(BInit.answer);
 		// The answer is cleared before mMove, so Update does not replay the same reply on the next
 		// frame.

@@ -203,7 +203,7 @@ public class GUIChess : MonoBehaviour
 	private void Awake()
 	{
 		// Keeps the screen awake during play.
-		Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		
 		arrayArmy = Resources.LoadAll<Texture>("ARMY");
 		// One camera target per species, because each species has two textures (one per side).
@@ -256,10 +256,6 @@ public class GUIChess : MonoBehaviour
 		percWidth = Screen.width * 0.01f; 
 		percHeight = Screen.height * 0.01f;	
 		
-		// GUIStyle is a reference type, so setting s.fontSize below changes the skin's button
-		// style itself.
-		GUIStyle s = mSkinAND.button;
-		
 		// Every skin style uses 3.5% of screen height as its font size. For example, 1080 px ×
 		// 0.035 = 37.8, which rounds up to 38.
 		mSkinAND.label.fontSize = Mathf.CeilToInt(percHeight * 3.5f);
@@ -267,7 +263,7 @@ public class GUIChess : MonoBehaviour
 		mSkinAND.toggle.fontSize = mSkinAND.label.fontSize;
 		mSkinAND.textField.fontSize = mSkinAND.label.fontSize;
 		mSkinAND.textArea.fontSize = mSkinAND.label.fontSize;
-		s.fontSize = mSkinAND.label.fontSize;
+		mSkinAND.button.fontSize = mSkinAND.label.fontSize;
 		
 		for(int i = 0; i < mSkinAND.customStyles.Length;i++)
 		{
@@ -1249,11 +1245,11 @@ public class GUIChess : MonoBehaviour
 				for(int i = 0; i < sysMain.networkScript.friendsSuggest.Length / 3; i++)
 				{
 					// The player's own entry is skipped in the suggestion list.
-					if(sysMain.networkScript.friendsSuggest[i,0].ToString() != myID)
+					if(sysMain.networkScript.friendsSuggest[i,0] != myID)
 					{
                         rectSuggestF.y = chSTBox.yMax + mWindowRect.height * 0.01f * 2 + rectSuggestF.height * i;
                         
-                        if (GUI.Button(rectSuggestF, sysMain.networkScript.friendsSuggest[i, 1].ToString(), mSkinAND.textField))
+                        if (GUI.Button(rectSuggestF, sysMain.networkScript.friendsSuggest[i, 1], mSkinAND.textField))
 						{
 							if(boolSound)
 								MasterAudio.FireCustomEvent("ClickOK");
@@ -1265,7 +1261,7 @@ public class GUIChess : MonoBehaviour
 								startChallenge = true;
 								for(int j = 0; j < countMyTurn; j++)
 								{
-									if(sysMain.networkScript.friendsSuggest[i,1].ToString() == sysMain.networkScript.msgTo[j, 8].ToString())
+									if(sysMain.networkScript.friendsSuggest[i,1] == sysMain.networkScript.msgTo[j, 8].ToString())
 									{
 										popGUI.msg2Show.text =  sysMain.langScript.Translate("enemyalreadychallenged") + sysMain.networkScript.msgTo[j, 8].ToString() + "\n" + sysMain.langScript.Translate("waitAnswerFrom");
 										popGUI.Set(pop.empty);
@@ -1275,7 +1271,7 @@ public class GUIChess : MonoBehaviour
 								
 								for(int j = 0; j < countTheirTurn; j++)
 								{
-									if(sysMain.networkScript.friendsSuggest[i,1].ToString() == sysMain.networkScript.msgFrom[j, 8].ToString())
+									if(sysMain.networkScript.friendsSuggest[i,1] == sysMain.networkScript.msgFrom[j, 8].ToString())
 									{
 										popGUI.msg2Show.text =  sysMain.langScript.Translate("enemyalreadychallenged") + sysMain.networkScript.msgFrom[j, 8].ToString() + "\n" + sysMain.langScript.Translate("waitAnswerFrom");
 										popGUI.Set(pop.empty);										
@@ -1294,8 +1290,8 @@ public class GUIChess : MonoBehaviour
 							challenge = true;	
 							SwitchStatM(s.play30);	
 							
-							myEnemyID = sysMain.networkScript.friendsSuggest[i,0].ToString();
-							myEnemyName = sysMain.networkScript.friendsSuggest[i,1].ToString();
+							myEnemyID = sysMain.networkScript.friendsSuggest[i,0];
+							myEnemyName = sysMain.networkScript.friendsSuggest[i,1];
 							
 							StartCoroutine(allAndMore.Set(10));
 							// Only the clicked row starts a challenge.
@@ -1384,7 +1380,7 @@ public class GUIChess : MonoBehaviour
 				}
 
                 rectStatBack.y = rectBoxImage.yMin + rectBoxStat.height * 12;
-                srollRectStat.height = rectBoxImage.yMin + rectBoxStat.height * (float)12;
+                srollRectStat.height = rectBoxImage.yMin + rectBoxStat.height * 12;
 				
                 if (GUI.Button(rectStatBack, stringBack))
                 {
@@ -1962,9 +1958,7 @@ public class GUIChess : MonoBehaviour
 	private bool CheckMail(string email)
 	{
 		Regex rxEMail = new Regex(@"\b[A-Z0-9._%+-]+@[A-Z0-9.-]+\.[A-Z]{2,4}\b", RegexOptions.IgnoreCase);	
-		MatchCollection MM = rxEMail.Matches(email);
-		
-		if(MM.Count > 0) return true;
+		if(rxEMail.Matches(email).Count > 0) return true;
 		return false;
 	}
 	

@@ -40,10 +40,9 @@ public class GetPref : MonoBehaviour {
 	}
 
 	public void ChkArmyUnlocked () {
-		string toSplit = sys.ppScript.GetString("armyUnlocked");
 		// The saved string is dot-separated, one entry per army; ArmyUnlockedSplit is replaced
 		// with a new array of that length.
-		string[] splitted = toSplit.Split('.');
+		string[] splitted = sys.ppScript.GetString("armyUnlocked").Split('.');
 		g.ArmyUnlockedSplit = new string[splitted.Length];
 		for(int i=0;i<splitted.Length;i++){
 			g.ArmyUnlockedSplit[i] = splitted[i];

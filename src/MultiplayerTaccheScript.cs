@@ -118,10 +118,8 @@ public class MultiplayerTaccheScript : MonoBehaviour {
 	
 	void TimeSetup()
 	{
-		DateTime convertita = Convert.ToDateTime(networkScript.mplast_update);
-		unixTimeUser = convertita.Subtract(new DateTime(1970,1,1));
-		DateTime serverTime = Convert.ToDateTime(networkScript.serverTime[1]);
-		unixTimeDaServer = serverTime.Subtract(new DateTime(1970,1,1));
+		unixTimeUser = Convert.ToDateTime(networkScript.mplast_update).Subtract(new DateTime(1970,1,1));
+		unixTimeDaServer = Convert.ToDateTime(networkScript.serverTime[1]).Subtract(new DateTime(1970,1,1));
 	}
 
 			

@@ -296,8 +296,7 @@ public class NetworkGalvalixLogin : MonoBehaviour {
 			            }
 			            csEncrypt.Close();
 			        }
-					byte[] bb = msEncrypt.ToArray();
-			        encrypted = Convert.ToBase64String(bb);
+			        encrypted = Convert.ToBase64String(msEncrypt.ToArray());
 					msEncrypt.Close();
 			  }
 		}

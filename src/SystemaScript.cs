@@ -76,8 +76,7 @@ public class SystemaScript : MonoBehaviour
 			// The count includes this instance, so more than one means a hub already survives from
 			// an earlier scene. Destroy only takes effect at frame end, so the return is what
 			// skips the lookups and first-run setup.
-			var objs = FindObjectsOfType(typeof(SystemaScript)).Length;
-			if (objs > 1)
+			if (FindObjectsOfType(typeof(SystemaScript)).Length > 1)
 			{
 				Destroy(gameObject);
 				return;
@@ -323,8 +322,7 @@ public class SystemaScript : MonoBehaviour
 	{
 		if(success)
 		{
-			List<UM_InAppProduct> productList = new List<UM_InAppProduct>();
-			productList = inapp.ProductResult();
+			List<UM_InAppProduct> productList = inapp.ProductResult();
 
 			// Each successful connection refills the list, so it holds every product once. Fields
 			// always come from AndroidTemplate, whatever the platform.

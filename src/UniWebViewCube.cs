@@ -24,9 +24,7 @@ public class UniWebViewCube : MonoBehaviour {
 	void OnCollisionEnter(Collision col) {
 
 		// Matches the object's name, not its Unity tag.
-		string tag = col.gameObject.name as string;
-
-		if (tag == "Target") {
+		if (col.gameObject.name == "Target") {
 			// Passes the seconds elapsed since Start. firstHit is true only on the first contact.
 			webViewDemo.ShowAlertInWebview(Time.time - startTime, firstHit);
 			firstHit = false;

@@ -47,7 +47,7 @@ public class VideoRecording : MonoBehaviour {
 		// passed here.
 		callBackObj = caller;
 		if(ready)
-			Everyplay.StartRecording();;
+			Everyplay.StartRecording();
 	}
 	
 	public void VideoStop()
