@@ -332,7 +332,7 @@ public class BoardAnimations : MonoBehaviour {
 	}
 	
 	//animazione di ARROCCO
-	public IEnumerator AnimArrocco(string toP, string fromP, string rook, string destRook) {
+	public IEnumerator AnimArrocco(string king, string destKing, string rook, string destRook) {
 		// The king snaps to its destination after 3 s, and the rook is then moved directly rather
 		// than walked.
 		yield return new WaitForSeconds(3);
